@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ChangeIconForProfile : MonoBehaviour
+{
+    private void Start()
+    {
+        // Expects a UISprite on the same GameObject and sets its icon once, at Start.
+        UISprite component = GetComponent<UISprite>();
+        component.spriteName = Singleton<ProfileManager>.Instance.IconButtonProfile;
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class FaceCamera : MonoBehaviour
+{
+    public Camera m_Camera;
+    public GameObject[] m_GameObjects;
+
+	public void LookAtCamera()
+    {
+        // An empty list rotates this object itself; a filled list rotates only the listed objects,
+        // never this one.
+        if(m_GameObjects.Length > 0)
+        {
+            foreach(var obj in m_GameObjects)
+            {
+                obj.transform.rotation = m_Camera.transform.rotation;
+            }
+        }
+        else
+        {
+            transform.rotation = m_Camera.transform.rotation;
+        }
+    }
+}
