@@ -214,4 +214,43 @@ public class ADMSManager : Singleton<ADMSManager>
     }
 
     #endregion
+
+    #region Tracking IDs
+    public static class AppStates
+    {
+        public const string howtoplay = "howtoplay";
+        public const string game = "game";
+        public const string gameresults = "gameresults";
+        public const string login = "login";
+        public const string loginfail = "loginfail";
+    }
+
+    public static class eTrackingData
+    {
+        public const int ACTION = 1;
+        public const int ADVANCED = 2;
+    }
+
+    public static class EventType
+    {
+        public const int EventType_Item = 10;
+        public const int EventType_InMobiShouldAdVG = 11;
+        public const int EventType_Exit = 12;
+        public const int EventType_RenameProfile = 13;
+    }
+
+    public static class GameEvent
+    {
+        public const int GE18_BADGE_EARNED = 18;
+    }
+
+    public static class iEventsID
+    {
+        public const int Btn_Click_Back = 20;
+        public const int LevelStarted = 21;
+        public const int LevelFinished = 22;
+        public const int Level_Restart = 23;
+        public const int Level_Quit = 24;
+    }
+    #endregion
 }

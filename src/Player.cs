@@ -61,6 +61,7 @@ public class Player : Orbiter
 		CrossPlanetCrust = 5,
 		Static,
 		Count,
+		Stealth,
 	};
 
 	public override float SpriteDir { get { return Mathf.Sign(m_Renderer.transform.localScale.x); } }
@@ -193,9 +194,9 @@ public class Player : Orbiter
 	{
 		base.InitStateMachine();
 
-		m_SM.AddCallback((int)PlanetaryObject.State.Orbit, StateMachine.CallbackType.UPDATE, UpdateIdle);
+		m_SM.AddCallback((int)OrbiterState.Idle, StateMachine.CallbackType.UPDATE, UpdateIdle);
 
-		m_SM.AddCallback((int)PlanetaryObject.State.Static, StateMachine.CallbackType.UPDATE, UpdateStationary);
+		m_SM.AddCallback((int)OrbiterState.Stationary, StateMachine.CallbackType.UPDATE, UpdateStationary);
 
 		m_SM.AddState((int)PlayerState.CrossPlanetCrust);
 		m_SM.AddCallback((int)PlayerState.CrossPlanetCrust, StateMachine.CallbackType.LOAD, EnterCrossPlanetCrust);
@@ -239,7 +240,7 @@ public class Player : Orbiter
 			}
 			else
 			{
-				m_SM.SetState((int)State.Jump);
+				m_SM.SetState((int)OrbiterState.Jump);
 				m_SMAnim.SetState((int)AnimState.Jump);
 
 				if (m_WaterPlanet != null)
@@ -305,7 +306,7 @@ public class Player : Orbiter
 	{
 		if (CheckJumpDown())
 		{
-			m_SM.SetState((int)State.Jump);
+			m_SM.SetState((int)OrbiterState.Jump);
 			m_SMAnim.SetState((int)AnimState.Jump);
 		}
 	}

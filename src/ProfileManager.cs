@@ -71,9 +71,8 @@ public class ProfileManager : Singleton<ProfileManager>
     {
         Singleton<SaveGameManager>.Instance.Register(this.GetType().ToString(), new RegisteredGameData.Load(LoadGame), new RegisteredGameData.Save(SaveGame), new RegisteredGameData.Reset(ResetData));
 
-        // On a first run no save has set the ID, so a guest profile is made; a null ID does not
-        // match string.Empty and skips this.
-        if (m_CurrentProfileID == string.Empty)
+        // On a first run no save has set the ID, so a guest profile is made.
+        if (string.IsNullOrEmpty(m_CurrentProfileID))
         {
             // create default guest profile
             CreateNewGuestProfile(m_Icons[0].m_IconName, Singleton<LocalizationManager>.Instance.GetString("ID_AddProfile_DefaultName").Replace("{0}","1"));

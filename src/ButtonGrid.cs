@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Grid the scroll view's items are parented to.
+/// </summary>
+public class ButtonGrid : MonoBehaviour
+{
+}

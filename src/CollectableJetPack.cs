@@ -1,0 +1,7 @@
+public class CollectableJetPack : PowerUp
+{
+    /// <summary>
+    /// Longest jump while the jet pack is on.
+    /// </summary>
+    public float m_JumpTime;
+}

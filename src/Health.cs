@@ -1,0 +1,4 @@
+public class Health : Collectable
+{
+    public int m_ShieldBonus = 1;
+}

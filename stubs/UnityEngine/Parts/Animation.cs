@@ -1,0 +1,279 @@
+// Stand-in for UnityEngine.Animation, AnimationClip, AnimationState, WrapMode (Unity 4 legacy animation):
+// clips the host adds play by name for their length, advanced once a frame by the engine loop.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Clamp = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+
+    public class AnimationClip : Object
+    {
+        [SerializeField] float m_Length;
+        public WrapMode wrapMode = WrapMode.Default;
+
+        public AnimationClip()
+        {
+        }
+
+        // The stand-in's own: a clip of that name and length in seconds.
+        public AnimationClip(string i_Name, float i_Length)
+        {
+            name = i_Name;
+            m_Length = i_Length;
+        }
+
+        public float length
+        {
+            get { return m_Length; }
+        }
+    }
+
+    public class AnimationState
+    {
+        public string name;
+        public AnimationClip clip;
+        public float time;
+        public float speed = 1f;
+        public bool enabled;
+        public WrapMode wrapMode;
+
+        public float length
+        {
+            get { return clip != null ? clip.length : 0f; }
+        }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        // Runtime states belong to one Animation; a copy made by Instantiate builds its own.
+        class StateList : List<AnimationState>
+        {
+            public Animation m_Owner;
+            public AnimationState m_Queued;
+            public bool m_AutoPlayed;
+        }
+
+        [SerializeField] AnimationClip m_Clip;
+        [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
+        [SerializeField] List<string> m_ClipNames = new List<string>();
+        public bool playAutomatically = true;
+        public WrapMode wrapMode = WrapMode.Default;
+        [NonSerialized] StateList m_States;
+
+        public AnimationClip clip
+        {
+            get { return m_Clip; }
+            set { m_Clip = value; }
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState l_State in States())
+                {
+                    if (l_State.enabled)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        public AnimationState this[string i_Name]
+        {
+            get
+            {
+                foreach (AnimationState l_State in States())
+                {
+                    if (l_State.name == i_Name)
+                    {
+                        return l_State;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            m_Clips.Add(clip);
+            m_ClipNames.Add(newName);
+            if (m_Clip == null)
+            {
+                m_Clip = clip;
+            }
+        }
+
+        public int GetClipCount()
+        {
+            return m_Clips.Count;
+        }
+
+        public bool Play()
+        {
+            foreach (AnimationState l_State in States())
+            {
+                if (l_State.clip == m_Clip && m_Clip != null)
+                {
+                    return Play(l_State.name);
+                }
+            }
+            return false;
+        }
+
+        public bool Play(string animation)
+        {
+            AnimationState l_Target = this[animation];
+            if (l_Target == null)
+            {
+                return false;
+            }
+            foreach (AnimationState l_State in States())
+            {
+                if (l_State != l_Target)
+                {
+                    Rewind(l_State);
+                }
+            }
+            l_Target.enabled = true;
+            m_States.m_Queued = null;
+            return true;
+        }
+
+        public void CrossFade(string animation, float fadeLength)
+        {
+            Play(animation);
+        }
+
+        public void CrossFade(string animation)
+        {
+            Play(animation);
+        }
+
+        public AnimationState PlayQueued(string animation)
+        {
+            AnimationState l_State = this[animation];
+            if (l_State != null)
+            {
+                if (isPlaying)
+                {
+                    m_States.m_Queued = l_State;
+                }
+                else
+                {
+                    Play(animation);
+                }
+            }
+            return l_State;
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState l_State in States())
+            {
+                Rewind(l_State);
+            }
+            m_States.m_Queued = null;
+        }
+
+        public void Stop(string name)
+        {
+            AnimationState l_State = this[name];
+            if (l_State != null)
+            {
+                Rewind(l_State);
+            }
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState l_State = this[name];
+            return l_State != null && l_State.enabled;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return States().GetEnumerator();
+        }
+
+        internal override void EngineUpdate(float i_DeltaTime)
+        {
+            if (!enabled)
+            {
+                return;
+            }
+            StateList l_States = States();
+            if (!l_States.m_AutoPlayed)
+            {
+                l_States.m_AutoPlayed = true;
+                if (playAutomatically && m_Clip != null && !isPlaying)
+                {
+                    Play();
+                }
+            }
+            bool l_Ended = false;
+            foreach (AnimationState l_State in l_States)
+            {
+                if (!l_State.enabled)
+                {
+                    continue;
+                }
+                l_State.time += i_DeltaTime * l_State.speed;
+                bool l_Once = l_State.wrapMode == WrapMode.Once || l_State.wrapMode == WrapMode.Default;
+                if (l_Once && (l_State.time >= l_State.length || l_State.time < 0f))
+                {
+                    Rewind(l_State);
+                    l_Ended = true;
+                }
+            }
+            if (l_Ended && l_States.m_Queued != null && !isPlaying)
+            {
+                AnimationState l_Next = l_States.m_Queued;
+                l_States.m_Queued = null;
+                l_Next.enabled = true;
+            }
+        }
+
+        static void Rewind(AnimationState i_State)
+        {
+            i_State.enabled = false;
+            i_State.time = 0f;
+        }
+
+        StateList States()
+        {
+            if (m_States == null || !object.ReferenceEquals(m_States.m_Owner, this))
+            {
+                m_States = new StateList();
+                m_States.m_Owner = this;
+            }
+            for (int i = m_States.Count; i < m_Clips.Count; i++)
+            {
+                AnimationState l_State = new AnimationState();
+                l_State.name = m_ClipNames[i];
+                l_State.clip = m_Clips[i];
+                l_State.wrapMode = m_Clips[i] != null && m_Clips[i].wrapMode != WrapMode.Default ? m_Clips[i].wrapMode : wrapMode;
+                m_States.Add(l_State);
+            }
+            return m_States;
+        }
+    }
+}
