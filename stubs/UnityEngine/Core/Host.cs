@@ -22,6 +22,8 @@ namespace UnityEngine
             Screen.ResetStatics();
             SystemInfo.ResetStatics();
             Handheld.ResetStatics();
+            Fabric.EventManager.ResetStatics();
+            Android.ADMSPlugin.ClearCalls();
             UnityEngine.Random.seed = 0;
             Application.s_LoadedLevelName = "";
             Application.s_LoadedLevel = 0;
