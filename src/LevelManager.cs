@@ -213,8 +213,6 @@ public class LevelManager : MonoBehaviour
 		{
 		    m_LevelComplete = true;
 			
-  			// Saves before this run's stars are merged into the profile below.
-  			SaveGameManager.Instance.SaveAllSaveGame();
 			WindowsManager.Instance.RemoveWindow(WindowID.ID.HUDWindow);
 			FabricManager.Instance.StopMusic();
 			TimerDelegate.Instance.RemoveDelegate(FabricManagerID.SoundEvent.mus_gfk_game);
@@ -258,6 +256,7 @@ public class LevelManager : MonoBehaviour
 
 			// Merge with OR, so stars already earned are never lost by a worse run.
 			ProfileManager.Instance.CurrentProfile.CurrentLevelData.AddData(newLevelData);
+  			SaveGameManager.Instance.SaveAllSaveGame();
 
 			if(i_Win)
 			{
