@@ -31,7 +31,7 @@ public static class ApplicationLauncherScene
         AddManager<MovieManager>(l_Objects);
         AddManager<CommonInput>(l_Objects);
         AddManager<PoolManager>(l_Objects);
-        AddManager<WindowsManager>(l_Objects);
+        WindowPrefabs.Build(AddManager<WindowsManager>(l_Objects));
 
         FabricManager l_Fabric = AddManager<FabricManager>(l_Objects);
         GameObject l_LowPass = new GameObject("MusicLowPass");
@@ -43,10 +43,15 @@ public static class ApplicationLauncherScene
         SetupTutorials(AddManager<TutorialManager>(l_Objects));
         SetupProfileIcons(AddManager<ProfileManager>(l_Objects));
 
+        // The managers share one root, which the persistent ones keep across scene loads.
+        GameObject l_Root = new GameObject("Managers");
         foreach (GameObject l_Object in l_Objects)
         {
+            l_Object.transform.parent = l_Root.transform;
             l_Object.SetActive(true);
         }
+
+        WindowPrefabs.OpenFirstScreen();
     }
 
     static T AddManager<T>(List<GameObject> i_Objects) where T : Component

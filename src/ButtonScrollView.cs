@@ -16,8 +16,12 @@ public class ButtonScrollView : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// Back to the first item.
+    /// </summary>
     public void ResetPosition()
     {
+        m_CenterItem = 0;
     }
 
     public void SetCenterItem(int i_Index)

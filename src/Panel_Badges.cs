@@ -1,25 +1,24 @@
 using UnityEngine;
 
 /// <summary>
-/// One badge in the profile window's list.
+/// One badge in the profile window's list: its button opens the badge carousel, its display shows
+/// whether it is earned.
 /// </summary>
 public class Panel_Badges : MonoBehaviour
 {
-    public UISprite m_Icon;
-    public UILabel m_Name;
+    public BadgeButtonDisplay m_Button;
+    public BadgeDisplay m_Display;
 
-    private BadgeManager.BadgeInfo m_Info;
+    private void OnDestroy()
+    {
+        m_Button = null;
+        m_Display = null;
+    }
 
     public void Init(BadgeManager.BadgeInfo i_Badge)
     {
-        m_Info = i_Badge;
-        if (m_Icon != null)
-        {
-            m_Icon.spriteName = i_Badge.m_IconName;
-        }
-        if (m_Name != null)
-        {
-            m_Name.text = i_Badge.GetNameLoc();
-        }
+        m_Button.m_Info = i_Badge;
+        m_Button.m_Sprite.spriteName = i_Badge.m_IconName;
+        m_Display.Init(i_Badge.Completed());
     }
 }

@@ -21,6 +21,13 @@ public class WindowsManager : Singleton<WindowsManager>
     private Dictionary<string, Transform> m_Layers = new Dictionary<string, Transform>();
     private uint m_NextHandle = 1;
 
+    public override void Awake()
+    {
+        // Open windows (the sky, a loading screen) stay up while a scene loads.
+        m_DontDestroyOnLoad = true;
+        base.Awake();
+    }
+
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))

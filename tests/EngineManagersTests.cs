@@ -138,6 +138,8 @@ public class EngineManagersTests : StandInTest
     public void AnalyticsReachThePluginAndLongTouchesAreTimed()
     {
         LoadLauncherScene();
+        // Past the loading screen, once the main menu has reported itself.
+        Host.StepSeconds(2.0f);
         ADMSPlugin.ClearCalls();
         string l_AppName = ADMSManager.Instance.GetAppName();
 
