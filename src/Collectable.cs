@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Pickup. OnCollide tells the player about a contact; Collected() takes the pickup and raises
-/// OnCollected.
+/// Pickup. A contact with the player raises OnCollide, and the player decides; Collected() takes the
+/// pickup away and raises OnCollected.
 /// </summary>
 public class Collectable : MonoBehaviour
 {
@@ -10,11 +10,29 @@ public class Collectable : MonoBehaviour
     public static event CollectableEvent OnCollide;
     public static event CollectableEvent OnCollected;
 
+    protected virtual void OnTriggerEnter2D(Collider2D i_Collider)
+    {
+        if (i_Collider.tag == "Player")
+        {
+            Collide();
+        }
+    }
+
+    protected virtual void Collide()
+    {
+        if (OnCollide != null)
+        {
+            OnCollide(this);
+        }
+    }
+
     public virtual void Collected()
     {
         if (OnCollected != null)
         {
             OnCollected(this);
         }
+
+        gameObject.SetActive(false);
     }
 }

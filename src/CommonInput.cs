@@ -1,10 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// One press for mouse and touch alike: mouse button 0 or any touch.
+/// One press for mouse and touch alike: mouse button 0 or any touch. The object pressed (the one
+/// whose collider holds the press) gets MultiMouseDown, and MultiMouseUp on release.
 /// </summary>
 public class CommonInput : Singleton<CommonInput>
 {
+    private GameObject m_Pressed;
+
     public override void Awake()
     {
         m_DontDestroyOnLoad = true;
@@ -35,5 +38,23 @@ public class CommonInput : Singleton<CommonInput>
     public bool PressDown
     {
         get { return Input.GetMouseButton(0) || Input.touchCount > 0; }
+    }
+
+    void Update()
+    {
+        if (PressStarted && Camera.main != null)
+        {
+            Collider2D l_Collider = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            if (l_Collider != null)
+            {
+                m_Pressed = l_Collider.gameObject;
+                m_Pressed.SendMessage("MultiMouseDown", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+        else if (!PressDown && m_Pressed != null)
+        {
+            m_Pressed.SendMessage("MultiMouseUp", SendMessageOptions.DontRequireReceiver);
+            m_Pressed = null;
+        }
     }
 }

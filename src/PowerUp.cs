@@ -1,5 +1,8 @@
+using UnityEngine;
+
 /// <summary>
-/// Timed pickup: OnPowerUpCollide on contact, OnPowerUpCollected when taken, OnPowerUpDone when it ends.
+/// Timed pickup: OnPowerUpCollide on contact, OnPowerUpCollected when taken, OnPowerUpDone when its
+/// duration has run out (the clock stops while physics is paused) or PowerUpDone ends it early.
 /// </summary>
 public class PowerUp : Collectable
 {
@@ -10,19 +13,59 @@ public class PowerUp : Collectable
 
     public float m_Duration;
 
+    /// <summary>
+    /// Negative until taken.
+    /// </summary>
+    private float m_TimeLeft = -1f;
+
+    protected override void Collide()
+    {
+        if (OnPowerUpCollide != null)
+        {
+            OnPowerUpCollide(this);
+        }
+    }
+
     public override void Collected()
     {
         if (OnPowerUpCollected != null)
         {
             OnPowerUpCollected(this);
         }
+
+        // Stays alive, hidden, to count its duration.
+        collider2D.enabled = false;
+        foreach (Renderer l_Renderer in GetComponentsInChildren<Renderer>())
+        {
+            l_Renderer.enabled = false;
+        }
+        m_TimeLeft = m_Duration;
     }
 
-    public void PowerUpDone()
+    void Update()
     {
+        if (m_TimeLeft < 0f || Singleton<PhysicsManager>.Instance.TimeScale == 0f)
+        {
+            return;
+        }
+
+        m_TimeLeft -= Time.deltaTime;
+
+        if (m_TimeLeft < 0f)
+        {
+            PowerUpDone();
+        }
+    }
+
+    public virtual void PowerUpDone()
+    {
+        m_TimeLeft = -1f;
+
         if (OnPowerUpDone != null)
         {
             OnPowerUpDone(this);
         }
+
+        Destroy(gameObject);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animation, AnimationClip, AnimationState, WrapMode (Unity 4 legacy animation):
-// clips the host adds play by name for their length, advanced once a frame by the engine loop.
+// clips the host adds play by name for their length, advanced once a frame by the engine loop; a clip's
+// AnimationEvents send their function to the animated object when the clip's time passes them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,10 +17,31 @@ namespace UnityEngine
         ClampForever = 8
     }
 
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public string stringParameter;
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
+    }
+
     public class AnimationClip : Object
     {
         [SerializeField] float m_Length;
+        [SerializeField] List<AnimationEvent> m_Events = new List<AnimationEvent>();
         public WrapMode wrapMode = WrapMode.Default;
+
+        public AnimationEvent[] events
+        {
+            get { return m_Events.ToArray(); }
+        }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            m_Events.Add(evt);
+        }
 
         public AnimationClip()
         {
@@ -236,7 +258,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                float l_From = l_State.time;
                 l_State.time += i_DeltaTime * l_State.speed;
+                SendEvents(l_State, l_From);
                 bool l_Once = l_State.wrapMode == WrapMode.Once || l_State.wrapMode == WrapMode.Default;
                 if (l_Once && (l_State.time >= l_State.length || l_State.time < 0f))
                 {
@@ -250,6 +274,42 @@ namespace UnityEngine
                 l_States.m_Queued = null;
                 l_Next.enabled = true;
             }
+        }
+
+        // Events whose time the clip has just passed (the start included), to every script of this object
+        // that has the function, with the parameter its signature takes.
+        void SendEvents(AnimationState i_State, float i_From)
+        {
+            if (i_State.clip == null)
+            {
+                return;
+            }
+            foreach (AnimationEvent l_Event in i_State.clip.events)
+            {
+                if (l_Event.time < i_From || l_Event.time > i_State.time || (l_Event.time == i_From && i_From > 0f))
+                {
+                    continue;
+                }
+                foreach (MonoBehaviour l_Script in gameObject.GetComponents<MonoBehaviour>())
+                {
+                    foreach (System.Reflection.MethodInfo l_Method in Engine.FindMethods(l_Script.GetType(), l_Event.functionName))
+                    {
+                        System.Reflection.ParameterInfo[] l_Parameters = l_Method.GetParameters();
+                        object l_Arg = l_Parameters.Length == 0 ? null : EventArgument(l_Event, l_Parameters[0].ParameterType);
+                        Engine.Call(l_Script, l_Event.functionName, l_Arg, l_Parameters.Length == 1);
+                        break;
+                    }
+                }
+            }
+        }
+
+        static object EventArgument(AnimationEvent i_Event, Type i_Type)
+        {
+            if (i_Type == typeof(int)) return i_Event.intParameter;
+            if (i_Type == typeof(float)) return i_Event.floatParameter;
+            if (i_Type == typeof(string)) return i_Event.stringParameter;
+            if (i_Type == typeof(AnimationEvent)) return i_Event;
+            return i_Event.objectReferenceParameter;
         }
 
         static void Rewind(AnimationState i_State)

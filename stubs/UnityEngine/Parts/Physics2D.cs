@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's 2D physics (Unity 4.3+): Collider2D, CircleCollider2D, BoxCollider2D,
 // PolygonCollider2D, Collision2D, ContactPoint2D, Rigidbody2D, ForceMode2D, Physics2D, RaycastHit2D.
 // Bodies move by their velocity and gravity; there is no collision detection (the host delivers contacts)
-// and raycasts find nothing.
+// and raycasts find nothing; OverlapPoint finds the circle or box collider holding a point.
 using System;
 
 namespace UnityEngine
@@ -115,6 +115,38 @@ namespace UnityEngine
         {
             return new RaycastHit2D();
         }
+
+        // The first enabled circle or box collider on an active object (in layerMask) that holds the point.
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
+        {
+            foreach (Collider2D l_Collider in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (l_Collider.enabled && (layerMask & (1 << l_Collider.gameObject.layer)) != 0 && Holds(l_Collider, point))
+                {
+                    return l_Collider;
+                }
+            }
+            return null;
+        }
+
+        static bool Holds(Collider2D i_Collider, Vector2 i_Point)
+        {
+            Transform l_Transform = i_Collider.transform;
+            CircleCollider2D l_Circle = i_Collider as CircleCollider2D;
+            BoxCollider2D l_Box = i_Collider as BoxCollider2D;
+            if (l_Circle != null)
+            {
+                Vector3 l_Scale = l_Transform.lossyScale;
+                float l_Radius = l_Circle.radius * Mathf.Max(Mathf.Abs(l_Scale.x), Mathf.Abs(l_Scale.y));
+                return (i_Point - (Vector2)l_Transform.TransformPoint(l_Circle.center)).sqrMagnitude <= l_Radius * l_Radius;
+            }
+            if (l_Box != null)
+            {
+                Vector2 l_Local = (Vector2)l_Transform.InverseTransformPoint(i_Point) - l_Box.center;
+                return Mathf.Abs(l_Local.x) <= l_Box.size.x * 0.5f && Mathf.Abs(l_Local.y) <= l_Box.size.y * 0.5f;
+            }
+            return false;
+        }
     }
 
     public class Rigidbody2D : Component
@@ -171,15 +203,19 @@ namespace UnityEngine
             m_Sleeping = false;
         }
 
-        // Like Box2D: gravity and drag change the velocity first, then the body moves by it.
+        // Like Box2D: gravity and drag change the velocity first, then the body moves by it. A kinematic
+        // body feels neither but still moves by the velocity it is given.
         internal override void EngineFixedUpdate(float i_FixedDeltaTime)
         {
-            if (isKinematic || m_Sleeping)
+            if (m_Sleeping)
             {
                 return;
             }
-            velocity += Physics2D.gravity * gravityScale * i_FixedDeltaTime;
-            velocity *= 1f / (1f + i_FixedDeltaTime * drag);
+            if (!isKinematic)
+            {
+                velocity += Physics2D.gravity * gravityScale * i_FixedDeltaTime;
+                velocity *= 1f / (1f + i_FixedDeltaTime * drag);
+            }
             transform.position += (Vector3)(velocity * i_FixedDeltaTime);
             if (!fixedAngle)
             {
