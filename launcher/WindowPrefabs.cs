@@ -130,6 +130,35 @@ public static class WindowPrefabs
             l_Selector.m_NamesSolarSystem = new string[] { "ID_LevelSelector_World1", "ID_LevelSelector_World2", "ID_LevelSelector_World3" };
             l_Selector.m_Dots = Children<UISprite>(l_Root, "Dot", ApplicationLauncherScene.NB_WORLDS);
         }
+        else if (l_Window is HUDWindow)
+        {
+            HUDWindow l_HUD = (HUDWindow)l_Window;
+            l_HUD.m_PauseButton = Button(l_Root, "OnClick_Pause", l_Root).gameObject;
+            // Shown by a slow-time power-up only.
+            l_HUD.m_SlowMotionFX = (fxSlowMotionMain)MakeValue(l_Root, typeof(fxSlowMotionMain), "SlowMotionFX");
+            l_HUD.m_SlowMotionFX.gameObject.SetActive(false);
+        }
+        else if (l_Window is ResultPopup)
+        {
+            ResultPopup l_Result = (ResultPopup)l_Window;
+            // Time, sticker and gems, each with its reward clips.
+            l_Result.m_AnimRewards = new Animation[]
+            {
+                AddAnimation(Child(l_Root, "RewardTime"), "fxRewardObjective", "fxRewardObjectivePrev"),
+                AddAnimation(Child(l_Root, "RewardSticker"), "fxRewardSticker", "fxRewardStickerPrev"),
+                AddAnimation(Child(l_Root, "RewardGems"), "fxRewardObjective", "fxRewardObjectivePrev"),
+            };
+            l_Result.m_ButtonNext = Button(l_Root, "OnClick_Next", l_Root);
+            // The count-up of the results starts as the intro ends.
+            AnimationEvent l_GetResults = new AnimationEvent();
+            l_GetResults.time = CLIP_LENGTH;
+            l_GetResults.functionName = "AEv_GetResults";
+            l_Animation.clip.AddEvent(l_GetResults);
+        }
+        else if (l_Window is BadgesEarnedWindow)
+        {
+            ((BadgesEarnedWindow)l_Window).m_Panel = ItemPrefab<Panel_BadgeView>();
+        }
 
         Fill(l_Window);
         AddButtons(l_Window);

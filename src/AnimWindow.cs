@@ -165,10 +165,16 @@ public class AnimWindow : Window
         return m_DisplayIndex;
     }
 
+    /// <summary>
+    /// Leaves the level for the menus' scene; the loading screen then opens the level picker and
+    /// takes the HUD away.
+    /// </summary>
     protected void LoadLevelSelector()
     {
         LoadingWindow.m_NextScreen = WindowID.ID.LevelSelectorWindow;
         LoadingWindow.m_SceneToLoad = SceneID.ID.Navigation.ToString();
+        LoadingWindow.m_ScreenToRemove = WindowID.ID.HUDWindow;
+        Application.LoadLevel(LoadingWindow.m_SceneToLoad);
         BGSkyWindow.Instance.FadeIn(WindowID.ID.LoadingWindow);
     }
 

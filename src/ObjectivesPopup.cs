@@ -42,9 +42,6 @@ public class ObjectivesPopup : AnimWindow
 
         m_CurrentTime = 0.0f;
 
-        // Paused here; play is resumed through LevelManager.StartLevel when the popup closes.
-        LevelManager.Instance.PauseGame(true);
-
         m_Title.text = LocalizationManager.Instance.GetString("ID_InGame_Title").Replace("{0}", (LevelProgression.Instance.CurrentWorld+1).ToString()).Replace("{1}",(LevelProgression.Instance.CurrentLevelInWorld+1).ToString());
         
         m_Sticker.spriteName = LevelProgression.Instance.CurrentLevelData.m_StickerName;
@@ -58,8 +55,6 @@ public class ObjectivesPopup : AnimWindow
     #region AEvent_Methods
     public void OnClick_Play()
     {
-        LevelManager.Instance.StartLevel();
-        
         CloseWindow(false);
     }
     #endregion
@@ -67,8 +62,8 @@ public class ObjectivesPopup : AnimWindow
     #region Animations
 
     /// <summary>
-    /// StartLevel runs here as well as from OnClick_Play, so closing by timer, tap or back button
-    /// also starts the level.
+    /// StartLevel runs here, so closing by Play, timer, tap or back button starts the level once,
+    /// releasing the pause LevelManager took at its start.
     /// </summary>
     public override void OnFadeOutComplete()
     {

@@ -75,9 +75,9 @@ public class TutorialManager : Singleton<TutorialManager>
 			        popup.SetPopup(info.m_Title, info.m_Message, info.m_Icon);
     		        info.m_Shown = true;
 			        
-    		        Singleton<SaveGameManager>.Instance.SaveAllSaveGame();      
-    		
          			Singleton<ProfileManager>.Instance.CurrentProfile.TutorialCompleted(i_Type);
+    		
+    		        Singleton<SaveGameManager>.Instance.SaveAllSaveGame();      
     				break;
                 }
             }

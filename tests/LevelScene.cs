@@ -39,6 +39,9 @@ public class LevelScene
     public static void Register(string i_Name, Action<LevelScene> i_Build = null)
     {
         Host.RegisterScene(i_Name, () => new LevelScene().Build(i_Build));
+        // The menus' scene a level returns to: the menus are the first scene's windows, it holds
+        // nothing of its own.
+        Host.RegisterScene(SceneID.ID.Navigation.ToString(), () => { });
     }
 
     /// <summary>
@@ -181,7 +184,7 @@ public class LevelScene
         return l_Animation;
     }
 
-    static GameObject AddPoolPrefab(string i_Name, params string[] i_Clips)
+    public static GameObject AddPoolPrefab(string i_Name, params string[] i_Clips)
     {
         GameObject l_Prefab = Prefab(i_Name);
         AddAnimation(l_Prefab, i_Clips);
