@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A planet outside the levels that a profile can discover.
+/// A planet outside the levels that a profile can discover: the player's approach hands the camera to
+/// the planet and records the discovery, and leaving hands it back.
 /// </summary>
 public class ExternalPlanet : MonoBehaviour
 {
@@ -37,5 +38,28 @@ public class ExternalPlanet : MonoBehaviour
         ExternalPlanet27,
         ExternalPlanet28,
         COUNT,
+    }
+
+    public AllExternalPlanets m_ExternalID;
+
+    public Planet m_Planet;
+
+    private void OnTriggerEnter2D(Collider2D i_Collider)
+    {
+        if (i_Collider.tag == "Player")
+        {
+            m_Planet.ApproachExternalPlanet();
+
+            bool discoveredPlanet = Singleton<ProfileManager>.Instance.CurrentProfile.ExternalPlanetDiscovered(m_ExternalID);
+            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Off_the_Map, discoveredPlanet);
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D i_Collider)
+    {
+        if (i_Collider.tag == "Player")
+        {
+            m_Planet.LeaveExternalPlanet();
+        }
     }
 }

@@ -69,7 +69,6 @@ public class LevelScene
         AddPoolPrefab("EndLevel").AddComponent<EndLevel>();
 
         Add("RefManager").AddComponent<RefManager>().m_ElectricMaterial = new Material();
-        Add("LevelManager").AddComponent<LevelManager>();
 
         if (i_Build != null)
         {
@@ -96,6 +95,9 @@ public class LevelScene
         GameObject l_Border = Child(l_Camera, "LevelBorder");
         l_Border.tag = "LevelBorder";
         l_GameCamera.m_Border = l_Border.AddComponent<PolygonCollider2D>();
+        // Started after the level's objects, as in the game: its Start pauses the world, and moving
+        // objects (asteroids, spline events) take their speed from the physics clock in their Start.
+        Add("LevelManager").AddComponent<LevelManager>();
 
         foreach (GameObject l_Object in m_Objects)
         {

@@ -322,14 +322,14 @@ public class PlayerTests : StandInTest
         Assert.Empty(Host.Errors);
     }
 
-    static CollectableVehicle AddVehicle(LevelScene i_Level, Vehicle i_Vehicle)
+    internal static CollectableVehicle AddVehicle(LevelScene i_Level, Vehicle i_Vehicle)
     {
         CollectableVehicle l_Pickup = AddPickup<CollectableVehicle>(i_Level, 0f);
         l_Pickup.m_ObjToSpawn = i_Vehicle.gameObject;
         return l_Pickup;
     }
 
-    static Oinker OinkerPrefab()
+    internal static Oinker OinkerPrefab()
     {
         GameObject l_Prefab = LevelScene.Prefab("Oinker");
         l_Prefab.AddComponent<CircleCollider2D>();

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Renderer, SpriteRenderer, MeshRenderer, Material, Sprite, Font (Unity 4 rendering):
-// nothing is drawn; renderers keep their state and materials keep their values.
+// nothing is drawn; renderers keep their state and materials keep their values; a renderer is visible while
+// a camera's view holds its position.
 using System;
 using System.Collections.Generic;
 
@@ -75,9 +76,26 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
+        // Seen by any enabled camera: its orthographic view holds the renderer's position.
         public bool isVisible
         {
-            get { return m_Enabled && gameObject.activeInHierarchy; }
+            get
+            {
+                if (!m_Enabled || !gameObject.activeInHierarchy)
+                {
+                    return false;
+                }
+                foreach (Camera l_Camera in Object.FindObjectsOfType<Camera>())
+                {
+                    Vector3 l_Offset = transform.position - l_Camera.transform.position;
+                    if (l_Camera.enabled && l_Camera.gameObject.activeInHierarchy && Mathf.Abs(l_Offset.y) <= l_Camera.orthographicSize
+                        && Mathf.Abs(l_Offset.x) <= l_Camera.orthographicSize * l_Camera.aspect)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
         }
 
         // Like Unity, the first get gives this renderer its own copy of the shared material.
