@@ -123,11 +123,7 @@ public class LevelPlayTests : StandInTest, IDisposable
     /// </summary>
     static Profile SavedProfile()
     {
-        string l_Path = Application.persistentDataPath;
-        Host.Reset();
-        Host.FrameTime = 0.05f;
-        Host.SetDataPath(l_Path);
-        LoadLauncherScene();
+        Restart();
         Singleton<ProfileManager>.Instance.LoadAllProfiles();
         return CurrentProfile;
     }

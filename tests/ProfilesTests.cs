@@ -29,18 +29,6 @@ public class ProfilesTests : StandInTest
         l_Object.SetActive(false);
     }
 
-    /// <summary>
-    /// Starts the program again on the same save folder.
-    /// </summary>
-    static void Restart()
-    {
-        string l_Path = Application.persistentDataPath;
-        Host.Reset();
-        Host.FrameTime = 0.05f;
-        Host.SetDataPath(l_Path);
-        LoadLauncherScene();
-    }
-
     [Fact]
     public void FirstRunMakesOneCurrentGuestProfileWithEveryLevel()
     {

@@ -12,9 +12,23 @@ public abstract class StandInTest
 {
     protected StandInTest()
     {
+        ResetWorld(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+    }
+
+    static void ResetWorld(string i_DataPath)
+    {
         Host.Reset();
         Host.FrameTime = 0.05f;
-        Host.SetDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        Host.SetDataPath(i_DataPath);
+    }
+
+    /// <summary>
+    /// Starts the program again on the same save folder.
+    /// </summary>
+    protected static void Restart()
+    {
+        ResetWorld(Application.persistentDataPath);
+        LoadLauncherScene();
     }
 
     /// <summary>
