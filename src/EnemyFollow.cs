@@ -34,6 +34,8 @@ public class EnemyFollow : Orbiter
     protected override void Start()
     {
         base.Start();
+        // Landing on its planet set Idle: it still waits until first seen on screen.
+        m_SM.SetState((int)EnemyState.Inactive);
         // Attack zone is relative to the spawn position and sampled once, so planets outside it
         // are never targets.
         Rect l_Zone = m_AttackZone;

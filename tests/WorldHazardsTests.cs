@@ -88,20 +88,15 @@ public class WorldHazardsTests : StandInTest
             l.AddPlanet<Planet>(Vector2.zero, 2f);
             l.AddPlanet<Planet>(new Vector2(-10f, 0f), 2f);
             l.AddPlanet<Planet>(new Vector2(20f, 0f), 2f);
-            GameObject l_Object = l.Add("EnemyFollow");
-            l_Object.transform.position = new Vector3(-10f, 3f, 0f);
-            l_Object.AddComponent<Rigidbody2D>().gravityScale = 0f;
-            l_Object.AddComponent<CircleCollider2D>();
-            l_Object.AddComponent<SpriteRenderer>();
-            l_Enemy = l_Object.AddComponent<EnemyFollow>();
-            l_Enemy.m_DistFromPlanet = 0.5f;
-            l_Enemy.m_MaxSpeed = 500f;
+            l_Enemy = AddEnemy(l, new Vector3(-10f, 3f, 0f));
             l_Enemy.m_AttackZone = new Rect(0f, 0f, i_Zone, i_Zone);
             l_Enemy.m_BreakFX = LevelScene.AddPoolPrefab("fxRobotBreak", "fxRobotBreak").animation;
         });
         l_Level.Play();
         Player l_Player = l_Level.Player;
         Planet l_Home = l_Level.Planets[0];
+        // Seen, it falls onto its planet.
+        Host.CollisionEnter(l_Enemy.gameObject, l_Level.Planets[1].gameObject, l_Enemy.transform.position);
 
         Assert.Equal(i_Chases, WorldTests.StepUntil(() => WorldTests.Offset(l_Home, l_Enemy).magnitude < 3f) < 10f);
         GameObject l_Target = l_Player.gameObject;
@@ -124,6 +119,35 @@ public class WorldHazardsTests : StandInTest
         Assert.Equal(i_Chases ? 1 : 2, l_Player.m_ShieldLife);
         Assert.Equal(!i_Chases, WorldTests.Earned(BadgeID.ID.Robo_Smasher));
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyWaitsUnseenOutsideTheCamera()
+    {
+        EnemyFollow l_Enemy = null;
+        LevelScene l_Level = LevelScene.Load(l =>
+        {
+            l.AddPlanet<Planet>(new Vector2(-70f, 0f), 2f);
+            l.AddPlanet<Planet>(Vector2.zero, 2f);
+            l.AddPlanet<Planet>(new Vector2(20f, 0f), 2f);
+            l_Enemy = AddEnemy(l, new Vector3(-70f, 3f, 0f));
+        });
+        l_Level.Play();
+        Host.StepSeconds(2f);
+        Assert.Equal(new Vector3(-70f, 3f, 0f), l_Enemy.transform.position);
+    }
+
+    static EnemyFollow AddEnemy(LevelScene i_Level, Vector3 i_Position)
+    {
+        GameObject l_Object = i_Level.Add("EnemyFollow");
+        l_Object.transform.position = i_Position;
+        l_Object.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        l_Object.AddComponent<CircleCollider2D>();
+        l_Object.AddComponent<SpriteRenderer>();
+        EnemyFollow l_Enemy = l_Object.AddComponent<EnemyFollow>();
+        l_Enemy.m_DistFromPlanet = 0.5f;
+        l_Enemy.m_MaxSpeed = 500f;
+        return l_Enemy;
     }
 
     [Fact]

@@ -449,10 +449,13 @@ public class WorldTests : StandInTest
         Player l_Player = l_Level.Player;
         Assert.True(Vector3.Angle(l_Cannon.transform.up, Offset(l_Cannon, l_Player)) < 1f);
 
+        // Flying in: the seat holds the player still.
+        l_Player.rigidbody2D.velocity = new Vector2(0f, 8f);
         Host.TriggerEnter(l_Cannon.gameObject, l_Player.gameObject);
         Assert.Equal(l_Cannon.transform.position, l_Player.transform.position);
         Vector3 l_Up = l_Cannon.transform.up;
         Host.StepSeconds(1f);
+        Assert.Equal(l_Cannon.m_PlayerPos.position, l_Player.transform.position);
         Assert.Equal(Quaternion.Euler(0f, 0f, -90f) * l_Up, l_Cannon.transform.up, new VectorNear(0.02f));
 
         Host.SetMouse(true, Vector3.zero);

@@ -153,12 +153,27 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public bool isKinematic;
         public float mass = 1f;
         public float gravityScale = 1f;
         public float drag;
         public bool fixedAngle;
         [NonSerialized] bool m_Sleeping;
+        bool m_IsKinematic;
+
+        // Making a body kinematic stops it; only a velocity set afterwards moves it.
+        public bool isKinematic
+        {
+            get { return m_IsKinematic; }
+            set
+            {
+                m_IsKinematic = value;
+                if (value)
+                {
+                    velocity = Vector2.zero;
+                    angularVelocity = 0f;
+                }
+            }
+        }
 
         public Vector2 position
         {
