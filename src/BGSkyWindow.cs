@@ -95,6 +95,22 @@ public class BGSkyWindow : AnimWindow
                 m_Skies[i].SetActive(i == i_World);
             }
         }
+
+        // On the level picker a locked world drops the coming-soon banner in over the black
+        // background; an open world takes both away. The picker empties the list as it closes.
+        if (m_SolarSystems != null && i_World < m_SolarSystems.Count)
+        {
+            bool l_Locked = m_SolarSystems[i_World].m_IsWorldLocked;
+            if (l_Locked)
+            {
+                m_ComingSoon.PlayIn();
+            }
+            else
+            {
+                m_ComingSoon.PlayOut();
+            }
+            m_BlackBG.enabled = l_Locked;
+        }
     }
 
     public void InitLevelSelect(List<LevelMap_SolarSystem> i_SolarSystems, UISprite i_BlackBG, ComingSoonDrop i_ComingSoon)

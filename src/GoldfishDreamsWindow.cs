@@ -129,6 +129,9 @@ public class GoldfishDreamsWindow : AnimWindow {
 	/// </summary>
 	public void OnClick_PlayFinnIntro(){
 		Singleton<ADMSManager>.Instance.TrackEvent(ADMSManager.eTrackingData.ACTION, "pev1=" + Singleton<ADMSManager>.Instance.GetAppName() + ":videogallery:finnsintro");
+		// Video popup
+		uint l_Handle = Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.StartVideoPopup, 0, null, "Popups", 0);
+		(Singleton<WindowsManager>.Instance.GetWindow(l_Handle, 0) as StartVideoPopup).InitDream1(null);
 	}
 
 	/// <summary>
@@ -136,6 +139,9 @@ public class GoldfishDreamsWindow : AnimWindow {
 	/// </summary>
 	public void OnClick_PlayFinnDream(){
 		Singleton<ADMSManager>.Instance.TrackEvent(ADMSManager.eTrackingData.ACTION, "pev1=" + Singleton<ADMSManager>.Instance.GetAppName() + ":videogallery:finnsdream");
+		// Video popup
+		uint l_Handle = Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.StartVideoPopup, 0, null, "Popups", 0);
+		(Singleton<WindowsManager>.Instance.GetWindow(l_Handle, 0) as StartVideoPopup).InitDream2(null);
 	}
 
 	/// <summary>

@@ -82,6 +82,19 @@ public class SaveGameManager : Singleton<SaveGameManager>
         }
     }
 
+    void OnApplicationQuit()
+    {
+        SaveAllSaveGame();
+    }
+
+    void OnApplicationPause(bool i_Pause)
+    {
+        if (i_Pause)
+        {
+            SaveAllSaveGame();
+        }
+    }
+
     private string GetPath(string i_ID)
     {
         return Path.Combine(Application.persistentDataPath, i_ID + ".sav");

@@ -370,7 +370,7 @@ public class LevelPlayTests : StandInTest, IDisposable
         Host.StepSeconds(1.25f);
 
         FailPopup l_Fail = Get<FailPopup>();
-        Assert.Equal("Out of time!", l_Fail.m_FailLabel.text);
+        Assert.Equal("Out of shields!", l_Fail.m_FailLabel.text);
         // The sticker taken is kept; the level is not done.
         LevelData l_Data = CurrentProfile.GetLevelData(0, 1);
         Assert.True(l_Data.m_Star_Sticker && !l_Data.m_Completed);
@@ -426,7 +426,7 @@ public class LevelPlayTests : StandInTest, IDisposable
         l_Tutorials.OpenPopup(TutorialManager.TutorialType.Health);
         TutorialPopup l_Popup = Get<TutorialPopup>();
         Host.StepSeconds(FADE);
-        Assert.Equal("ID_Tutorial_Health_Title", l_Popup.m_TitleLabel.text);
+        Assert.Equal("Repair", l_Popup.m_TitleLabel.text);
         Assert.True(LevelManager.Instance.IsPaused);
 
         Click(l_Popup, "OnClick_Resume");

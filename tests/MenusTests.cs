@@ -148,6 +148,23 @@ public class MenusTests : StandInTest
         Assert.True(Host.QuitRequested);
     }
 
+    [Fact]
+    public void QuittingSavesThePlayersAndSoundForTheNextStart()
+    {
+        MainMenuWindow l_Menu = MainMenu();
+        Profiles.CreateNewGuestProfile("icoProfile_02", "Nemo");
+        Click(l_Menu, "OnClick_Sounds");
+        Host.PressBack();
+        Host.StepSeconds(FADE);
+        Click(Get<TwoButtonPopup>(), "OnClick_action_2");
+        Host.StepSeconds(2 * FADE);
+        Assert.True(Host.QuitRequested);
+
+        Restart();
+        Assert.Equal("Nemo", Profiles.CurrentProfile.m_ProfileName);
+        Assert.True(Fabric.EventManager.Instance.IsMuted);
+    }
+
     [Theory]
     [InlineData(1, 2, true)]
     [InlineData(4, 5, true)]
@@ -289,6 +306,26 @@ public class MenusTests : StandInTest
     }
 
     [Fact]
+    public void ComingSoonBannerDropsInOverALockedWorld()
+    {
+        LoadLauncherScene();
+        LevelSelectorWindow l_Picker = Open<LevelSelectorWindow>("Windows");
+        l_Picker.GetComponentsInChildren<LevelMap_SolarSystem>()[1].m_IsWorldLocked = true;
+        Vector3 l_Start = l_Picker.m_ComingSoon.transform.localPosition;
+        Assert.False(l_Picker.m_BlackBG.enabled);
+
+        Click(l_Picker, "OnClick_Next");
+        Host.StepSeconds(1.0f);
+        Assert.Equal(new Vector3(0f, 600f, 0f), l_Picker.m_ComingSoon.transform.localPosition);
+        Assert.True(l_Picker.m_BlackBG.enabled);
+
+        Click(l_Picker, "OnClick_Previous");
+        Host.StepSeconds(1.0f);
+        Assert.Equal(l_Start, l_Picker.m_ComingSoon.transform.localPosition);
+        Assert.False(l_Picker.m_BlackBG.enabled);
+    }
+
+    [Fact]
     public void LevelButtonsUnlockInTurnShowStarsAndLoadTheirScene()
     {
         LoadLauncherScene();
@@ -355,6 +392,25 @@ public class MenusTests : StandInTest
         Assert.Equal(i_FirstLevelDone, Clickable(l_Dreams.m_ButtonFinn_Dream));
         Assert.False(Clickable(l_Dreams.m_ButtonBrooke_Intro));
         Assert.False(Clickable(l_Dreams.m_ButtonBrooke_Dream));
+    }
+
+    [Fact]
+    public void DreamsWindowPlaysFinnsVideos()
+    {
+        LoadLauncherScene();
+        Profiles.CurrentProfile.GetLevelData(0, 0).m_Completed = true;
+        GoldfishDreamsWindow l_Dreams = Open<GoldfishDreamsWindow>("Windows");
+        Click(l_Dreams, "OnClick_PlayFinnIntro");
+        Host.StepSeconds(FADE);
+        Assert.EndsWith("intro_1280x720.mp4", Handheld.PlayedMovies.Single());
+        Assert.True(Tracked(":videogallery:finnsintro"));
+
+        Host.StepSeconds(FADE);
+        Host.SetReachability(NetworkReachability.NotReachable);
+        Click(l_Dreams, "OnClick_PlayFinnDream");
+        Host.StepSeconds(FADE);
+        Assert.Equal("No internet connection. Connect and try again.", Get<StartVideoPopup>().m_PopupText.text);
+        Assert.Single(Handheld.PlayedMovies);
     }
 
     [Fact]
@@ -427,6 +483,7 @@ public class MenusTests : StandInTest
         UISprite[] l_Dots = l_Help.m_DotsPos.GetComponentsInChildren<UISprite>();
         Assert.Equal(15, l_Pages.Length);
         Assert.Equal(15, l_Dots.Length);
+        Assert.Equal("Jump", l_Pages[0].m_Title.text);
         Assert.False(Clickable(l_Help.m_BtnPrevious));
 
         Click(l_Help, "OnClick_Next");
