@@ -137,6 +137,12 @@ public static class WindowPrefabs
             // Shown by a slow-time power-up only.
             l_HUD.m_SlowMotionFX = (fxSlowMotionMain)MakeValue(l_Root, typeof(fxSlowMotionMain), "SlowMotionFX");
             l_HUD.m_SlowMotionFX.gameObject.SetActive(false);
+            // Each time it is shown, its clip starts the ramp of the flares.
+            Animation l_SlowMotion = AddAnimation(l_HUD.m_SlowMotionFX.gameObject, "fxSlowMotion");
+            l_SlowMotion.playAutomatically = true;
+            AnimationEvent l_SlowMotionIN = new AnimationEvent();
+            l_SlowMotionIN.functionName = "SlowMotionIN";
+            l_SlowMotion.clip.AddEvent(l_SlowMotionIN);
         }
         else if (l_Window is ResultPopup)
         {

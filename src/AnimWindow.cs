@@ -171,6 +171,12 @@ public class AnimWindow : Window
     /// </summary>
     protected void LoadLevelSelector()
     {
+        // The level goes in this frame, before its update could lift the music's low-pass filter.
+        Fabric.LowPassFilter l_Filter = FindObjectOfType<Fabric.LowPassFilter>();
+        if (l_Filter != null)
+        {
+            l_Filter.SetParameterValue("CutoffFrequency", 22000.0f, 0.0f, 0.0f);
+        }
         LoadingWindow.m_NextScreen = WindowID.ID.LevelSelectorWindow;
         LoadingWindow.m_SceneToLoad = SceneID.ID.Navigation.ToString();
         LoadingWindow.m_ScreenToRemove = WindowID.ID.HUDWindow;

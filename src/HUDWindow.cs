@@ -207,9 +207,9 @@ public class HUDWindow : AnimWindow {
 	/// </summary>
 	/// <returns><c>true</c>, if back button was oned, <c>false</c> otherwise.</returns>
 	public override bool OnBackButton() {
-		// Back is ignored before the level starts, but still reported as handled so the key does
-		// nothing else during the intro.
-		if (m_HUDIn) {
+		// Back is ignored before the level starts and once it has ended (the pause button hidden),
+		// but still reported as handled so the key does nothing else then.
+		if (m_HUDIn && m_PauseButton.activeSelf) {
 			OnClick_Pause();
 		}
 		return true;

@@ -195,7 +195,6 @@ public class LevelManager : MonoBehaviour
 		BadgeManager.Instance.CompleteLevel();
 		BadgeManager.Instance.Notify(BadgeID.ID.Hyperspeed, m_Time, currWorld + 1, currLevel + 1);
 		BadgeManager.Instance.Notify(BadgeID.ID.All_Star, StarGemsObjective() && StickerObjective() && TimeObjective());
-		BadgeManager.Instance.Notify(BadgeID.ID.Ultimate_All_Star, ProfileManager.Instance.CurrentProfile.AllLevels3Stars());
 		BadgeManager.Instance.Notify(BadgeID.ID.Without_a_Scratch, RefManager.Instance.Player.m_ShieldDamaged <= 0, currWorld + 1, currLevel + 1);
 		BadgeManager.Instance.Notify(BadgeID.ID.No_Pig_Deal, !RefManager.Instance.Player.m_UsedOinker, currWorld + 1, currLevel + 1);
 	}
@@ -256,6 +255,11 @@ public class LevelManager : MonoBehaviour
 
 			// Merge with OR, so stars already earned are never lost by a worse run.
 			ProfileManager.Instance.CurrentProfile.CurrentLevelData.AddData(newLevelData);
+			if(i_Win)
+			{
+				// Checked once this run's stars are in, so the run that earns the last ones counts.
+				BadgeManager.Instance.Notify(BadgeID.ID.Ultimate_All_Star, ProfileManager.Instance.CurrentProfile.AllLevels3Stars());
+			}
   			SaveGameManager.Instance.SaveAllSaveGame();
 
 			if(i_Win)

@@ -470,13 +470,12 @@ public class Player : Orbiter
 	{
 		m_ShieldLife += i_Qty;
 
-		// Only an exact hit on the maximum counts as a repair and reports Mr_Fix_It. If the shield
-		// overshoots, it is clamped with no heal FX. For example, 1 + 2 with a max of 2 gives 3,
+		// Only an exact hit on the maximum counts as a repair; the Health pick-up reports Mr_Fix_It.
+		// If the shield overshoots, it is clamped with no heal FX. For example, 1 + 2 with a max of 2 gives 3,
 		// which is clamped back to 2.
 		if (m_ShieldLife == m_MaxShield)
 		{
 			++m_ShieldRepaired;
-			Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Mr_Fix_It, (float)m_ShieldRepaired);
 			m_PlayerShieldFX.Play("fxPlayerShield_HEAL");
 			Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.col_gfk_energy);
 		}

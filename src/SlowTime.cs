@@ -5,9 +5,12 @@ public class SlowTime : PowerUp
 {
     public float m_TimeScale = 0.5f;
 
+    private bool m_Running = false;
+
     public override void Collected()
     {
         base.Collected();
+        m_Running = true;
 
         Singleton<PhysicsManager>.Instance.TimeScale = m_TimeScale;
 
@@ -17,8 +20,29 @@ public class SlowTime : PowerUp
 
     public override void PowerUpDone()
     {
+        m_Running = false;
         Singleton<PhysicsManager>.Instance.TimeScale = 1f;
 
         base.PowerUpDone();
+    }
+
+    /// <summary>
+    /// Gone with its level while it runs: the next level gets the normal clock and music pitch.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (!m_Running || PhysicsManager.IsDestroyed())
+            return;
+
+        // A paused world resumes with the scale it saved, so the normal one replaces it there.
+        PhysicsManager l_Physics = Singleton<PhysicsManager>.Instance;
+        bool l_Paused = l_Physics.TimeScale == 0f;
+        if (l_Paused)
+            l_Physics.ResumePhysics();
+        l_Physics.TimeScale = 1f;
+        if (l_Paused)
+            l_Physics.PausePhysics();
+
+        Singleton<FabricManager>.Instance.ChangePitch(FabricManagerID.SoundEvent.mus_gfk_game, 1f);
     }
 }

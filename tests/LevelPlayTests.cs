@@ -190,6 +190,7 @@ public class LevelPlayTests : StandInTest, IDisposable
         Player.Hurt(Player.gameObject);
         Take(l_Health);
         Assert.Equal(2, Player.m_ShieldLife);
+        Assert.Equal(1.0f, Singleton<BadgeManager>.Instance.GetBadge(BadgeID.ID.Mr_Fix_It).m_CurrentValue);
         Assert.False(l_Health.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
@@ -220,6 +221,23 @@ public class LevelPlayTests : StandInTest, IDisposable
         Host.StepSeconds(1.0f);
         Assert.True(l_Invulnerability == null);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheSlowMotionEffectSlowsItsFlaresAndHidesEachTimeSlowTimeRuns()
+    {
+        SlowTime[] l_Slow = null;
+        StartLevel(l => l_Slow = new[] { AddPickup<SlowTime>(l, 6.0f), AddPickup<SlowTime>(l, 6.0f) });
+        fxSlowMotionMain l_FX = Get<HUDWindow>().m_SlowMotionFX;
+        Animation l_Flare = l_FX.m_AnimFlares[0];
+        foreach (SlowTime l_Pickup in l_Slow)
+        {
+            Take(l_Pickup);
+            Host.StepSeconds(4.0f);
+            Assert.Equal(0.13f, l_Flare[l_Flare.clip.name].speed);
+            Host.StepSeconds(4.0f);
+            Assert.False(l_FX.gameObject.activeSelf);
+        }
     }
 
     [Theory]
@@ -277,7 +295,38 @@ public class LevelPlayTests : StandInTest, IDisposable
         Host.StepSeconds(FADE);
         Click(Get<TwoButtonPopup>(), "OnClick_action_2");
         Assert.Equal(i_Scene, NextScene());
+        Assert.Equal(22000.0f, UnityEngine.Object.FindObjectOfType<Fabric.LowPassFilter>().CutoffFrequency);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ALevelLeftInSlowTimeRestartsAtNormalSpeed()
+    {
+        SlowTime l_Slow = null;
+        StartLevel(l => l_Slow = AddPickup<SlowTime>(l, 10.0f));
+        Take(l_Slow);
+        Host.Step();
+        Click(Get<HUDWindow>(), "OnClick_Pause");
+        Host.StepSeconds(FADE);
+        Click(Get<PausePopup>(), "OnClick_Restart");
+        Host.StepSeconds(FADE);
+        Click(Get<TwoButtonPopup>(), "OnClick_action_2");
+        NextScene();
+        Host.StepSeconds(FADE);
+        Click(Get<ObjectivesPopup>(), "OnClick_Play");
+        Host.StepSeconds(2.5f);
+        Assert.Equal(1.0f, Singleton<PhysicsManager>.Instance.TimeScale);
+        Assert.Equal(1.0f, Fabric.EventManager.Instance.GetPitch("mus_gfk_game"));
+    }
+
+    [Fact]
+    public void TheBackKeyDoesNotPauseALevelThatHasEnded()
+    {
+        StartLevel();
+        LandOnLastPlanet();
+        Host.PressBack();
+        Host.StepSeconds(FADE);
+        Assert.Null(Get<PausePopup>());
     }
 
     [Fact]
@@ -339,8 +388,13 @@ public class LevelPlayTests : StandInTest, IDisposable
     public void BadgesEarnedInTheRunShowBeforeTheChosenActionIsDone()
     {
         Sticker l_Sticker = null;
-        // Every star of the level earns All Star.
-        ResultPopup l_Result = WinLevel(l => l_Sticker = AddPickup<Sticker>(l), () =>
+        // Every star of the level earns All Star; with every other level's stars (stickers too),
+        // Ultimate All Star and Sticker Spotter.
+        ResultPopup l_Result = WinLevel(l =>
+        {
+            l_Sticker = AddPickup<Sticker>(l);
+            CurrentProfile.m_LevelsData.ForEach(d => d.m_Star_Sticker = d.m_Star_Gems = d.m_Star_Time = d != CurrentProfile.GetLevelData(0, 1));
+        }, () =>
         {
             LevelManager.Instance.m_LevelStarGems = 0;
             Take(l_Sticker);
@@ -348,7 +402,7 @@ public class LevelPlayTests : StandInTest, IDisposable
         Click(l_Result, "OnClick_Replay");
         Host.StepSeconds(2 * FADE);
         BadgesEarnedWindow l_Badges = Get<BadgesEarnedWindow>();
-        Assert.Equal(new[] { "All Star" }, l_Badges.m_Grid.GetComponentsInChildren<Panel_BadgeView>().Select(p => p.m_Description.text));
+        Assert.Equal(new[] { "Sticker Spotter", "All Star", "Ultimate All Star" }, l_Badges.m_Grid.GetComponentsInChildren<Panel_BadgeView>().Select(p => p.m_Description.text));
         Assert.Null(Get<ObjectivesPopup>());
 
         Click(l_Badges, "OnClick_Continue");

@@ -213,6 +213,10 @@ namespace UnityEngine
             foreach (GameObject l_Object in Tree(i_Object, true))
             {
                 Scripts(l_Object).ForEach(Refresh);
+                if (!l_Object.activeInHierarchy)
+                {
+                    l_Object.m_Components.OfType<Animation>().ToList().ForEach(a => a.Deactivated());
+                }
             }
         }
 

@@ -236,6 +236,12 @@ namespace UnityEngine
             return States().GetEnumerator();
         }
 
+        // Its object went inactive: the default clip plays again once the object is active.
+        internal void Deactivated()
+        {
+            States().m_AutoPlayed = false;
+        }
+
         internal override void EngineUpdate(float i_DeltaTime)
         {
             if (!enabled)
