@@ -470,8 +470,8 @@ public class Player : Orbiter
 	{
 		m_ShieldLife += i_Qty;
 
-		// Only an exact hit on the maximum counts as a repair; the Health pick-up reports Mr_Fix_It.
-		// If the shield overshoots, it is clamped with no heal FX. For example, 1 + 2 with a max of 2 gives 3,
+		// Only an exact hit on the maximum counts as a repair (the pick-up reports Mr_Fix_It). If the shield
+		// overshoots, it is clamped with no heal FX. For example, 1 + 2 with a max of 2 gives 3,
 		// which is clamped back to 2.
 		if (m_ShieldLife == m_MaxShield)
 		{
