@@ -18,6 +18,14 @@ public class PowerUp : Collectable
     /// </summary>
     private float m_TimeLeft = -1f;
 
+    /// <summary>
+    /// Taken and not yet done.
+    /// </summary>
+    protected bool Running
+    {
+        get { return m_TimeLeft >= 0f; }
+    }
+
     protected override void Collide()
     {
         if (OnPowerUpCollide != null)

@@ -5,12 +5,9 @@ public class SlowTime : PowerUp
 {
     public float m_TimeScale = 0.5f;
 
-    private bool m_Running = false;
-
     public override void Collected()
     {
         base.Collected();
-        m_Running = true;
 
         Singleton<PhysicsManager>.Instance.TimeScale = m_TimeScale;
 
@@ -20,7 +17,6 @@ public class SlowTime : PowerUp
 
     public override void PowerUpDone()
     {
-        m_Running = false;
         Singleton<PhysicsManager>.Instance.TimeScale = 1f;
 
         base.PowerUpDone();
@@ -31,7 +27,7 @@ public class SlowTime : PowerUp
     /// </summary>
     void OnDestroy()
     {
-        if (!m_Running || PhysicsManager.IsDestroyed())
+        if (!Running || PhysicsManager.IsDestroyed())
             return;
 
         // A paused world resumes with the scale it saved, so the normal one replaces it there.
