@@ -53,7 +53,9 @@ public class Asteroid : Planet
 
     private void OnEnable()
     {
-        OnTimeScaled(Singleton<PhysicsManager>.Instance.TimeScale);   
+        // Awake destroys an asteroid without a spline, but it is still enabled once.
+        if (m_Spline != null)
+            OnTimeScaled(Singleton<PhysicsManager>.Instance.TimeScale);   
     }
 
     protected override void OnDestroy()
@@ -77,9 +79,8 @@ public class Asteroid : Planet
         {
             if(m_Spline.autoClose)
             {
-                // Closed splines wrap past 1 back to the start. Moving backward is not wrapped,
-                // since m_Dir only flips on open splines.
-                m_Pos--;
+                // Closed splines wrap past either end, so a negative speed goes round backward.
+                m_Pos = Mathf.Repeat(m_Pos, 1.0f);
             }
             else
             {

@@ -12,7 +12,7 @@ public class EnemyFollow : Orbiter
         /// <summary>
         /// Starts at OrbiterState.Count so its id never collides with the base states.
         /// </summary>
-        Inactive = OrbiterState.Count,
+        Inactive = (int)OrbiterState.Count,
 
         Count
     }

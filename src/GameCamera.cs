@@ -92,7 +92,7 @@ public class GameCamera : MonoBehaviour
         
         m_CameraHeight = m_Camera.orthographicSize;
         m_CameraWidth = m_Camera.orthographicSize * m_Camera.aspect;
-        m_WantedSize = m_CameraWidth;
+        m_WantedSize = m_CameraHeight;
         
         // Bit mask with only the LevelBorder layer set, so the border raycasts ignore every other
         // collider.
@@ -238,7 +238,7 @@ public class GameCamera : MonoBehaviour
     /// </summary>
     private float LimitToRange(float i_Wanted, float i_Min, float i_Max, float i_Size)
     {
-        if(i_Wanted - i_Size < i_Min && i_Wanted + i_Size > i_Max)
+        if(i_Max - i_Min < i_Size * 2.0f)
         {
             i_Wanted = (i_Min+i_Max)/2.0f;
         }

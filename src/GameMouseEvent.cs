@@ -64,7 +64,7 @@ public class GameMouseEvent : BasePhysicsBody
 					// Closed splines wrap around, open ones bounce back within 0 to 1.
 					if (m_Spline.autoClose)
                     {
-						m_LastPosition --;
+						m_LastPosition = Mathf.Repeat(m_LastPosition, 1.0f);
                     }
 					else
 					{
@@ -77,7 +77,7 @@ public class GameMouseEvent : BasePhysicsBody
 				
 				// Moved through velocity to reach the point in one step, so the kinematic body
 				// still pushes what it carries.
-				m_Rigidbody.velocity = (Vector2)(pos - transform.position) / GetFixedDeltaTime();
+				m_Rigidbody.velocity = (Vector2)(pos - m_Object.position) / GetFixedDeltaTime();
 			}
 			else
 			{
@@ -100,8 +100,8 @@ public class GameMouseEvent : BasePhysicsBody
 			m_Rotate = true;
 			break;
 		case EventType.MoveOnSpline:
-            // Starts from the point nearest this object, not from where the move last stopped.
-            m_LastPosition = m_Spline.GetClosestPointParam(transform.position, 0, 0f, 1f, 0.01f);
+            // Starts from the point nearest the target, so it goes on from where the move last stopped.
+            m_LastPosition = m_Spline.GetClosestPointParam(m_Object.position, 0, 0f, 1f, 0.01f);
 			// Each press toggles the movement; it is not affected by release.
 			m_Move = !m_Move;
 			

@@ -33,7 +33,7 @@ public class GooProjectile : BasePhysicsBody
     void Update()
     {
         // Update velocity
-        m_Rigidbody.velocity = m_Direction * m_Speed * GetDeltaTime();
+        m_Rigidbody.velocity = m_Direction * m_Speed * GetFixedDeltaTime();
         // Destroy if off screen
         if (!m_Renderer.isVisible)
         {

@@ -357,11 +357,12 @@ public abstract class Orbiter : BasePhysicsBody
 
     public virtual void Freeze(UnityEngine.GameObject i_Freezer)
     {
+        // Cancels a pending unfreeze so an earlier one cannot cut this freeze short, also while
+        // still stationary within its delay.
+        CancelInvoke("SetIdle");
         // Freezing applies only when idle on a planet.
         if (m_SM.CurrentState != (int)OrbiterState.Idle)
             return;
-        // Cancels a pending unfreeze so an earlier one cannot cut this freeze short.
-        CancelInvoke("SetIdle");
         m_DiffToFreeze = m_CurrentPlanet.transform.position - m_Transform.position;
         // Stored in planet-local space so later planet rotation is undone.
         m_DiffToFreeze = UnityEngine.Quaternion.Inverse(m_CurrentPlanet.transform.rotation) * m_DiffToFreeze;

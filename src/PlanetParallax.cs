@@ -33,10 +33,12 @@ public class PlanetParallax : MonoBehaviour
     {
 		// Linear map: camera at the leftmost planet gives PositionLimits.w, at the rightmost gives
 		// PositionLimits.x. With world 0..100 and camera at 25, the sky sits a quarter of the way.
-		// If all planets share one x, the divisor is zero.
-		m_TempPos.x = m_PositionLimits.w + (m_PositionLimits.x - m_PositionLimits.w) * (1.0f - (m_WorldLimits.x - m_Camera.position.x) / (m_WorldLimits.x - m_WorldLimits.w));
+		// If all planets share one x, the divisor is zero and the sky keeps its start on that axis.
+		if (m_WorldLimits.x != m_WorldLimits.w)
+			m_TempPos.x = m_PositionLimits.w + (m_PositionLimits.x - m_PositionLimits.w) * (1.0f - (m_WorldLimits.x - m_Camera.position.x) / (m_WorldLimits.x - m_WorldLimits.w));
 		// Same mapping on y, from PositionLimits.y (lowest planet) to PositionLimits.z (highest).
-		m_TempPos.y = m_PositionLimits.y + (m_PositionLimits.z - m_PositionLimits.y) * (1.0f - (m_WorldLimits.z - m_Camera.position.y) / (m_WorldLimits.z - m_WorldLimits.y));
+		if (m_WorldLimits.z != m_WorldLimits.y)
+			m_TempPos.y = m_PositionLimits.y + (m_PositionLimits.z - m_PositionLimits.y) * (1.0f - (m_WorldLimits.z - m_Camera.position.y) / (m_WorldLimits.z - m_WorldLimits.y));
 		m_ParallaxSky.position = m_TempPos;
     }
     

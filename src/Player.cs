@@ -181,9 +181,7 @@ public class Player : Orbiter
 
 		m_SMAnim.AddState((int)AnimState.Invulnerable);
 		m_SMAnim.AddCallback((int)AnimState.Invulnerable, StateMachine.CallbackType.LOAD, EnterAnimInvulnerable);
-		// Invulnerable has no UNLOAD callback. Per the note, exit is not called when switching to
-		// idle, so the SFX stop is hooked on UPDATE instead.
-		m_SMAnim.AddCallback((int)AnimState.Invulnerable, StateMachine.CallbackType.UPDATE, ExitAnimInvulnerable); // using update instead of exit because callback exit isn't executed when switching to idle state
+		m_SMAnim.AddCallback((int)AnimState.Invulnerable, StateMachine.CallbackType.UNLOAD, ExitAnimInvulnerable);
 		
 		m_SMAnim.SetState((int)AnimState.Idle);
 	}
@@ -468,11 +466,9 @@ public class Player : Orbiter
 
 	public void Heal(int i_Qty)
 	{
-		m_ShieldLife += i_Qty;
-
-		// Only an exact hit on the maximum counts as a repair (the pick-up reports Mr_Fix_It). If the shield
-		// overshoots, it is clamped with no heal FX. For example, 1 + 2 with a max of 2 gives 3,
-		// which is clamped back to 2.
+		// A heal past the maximum is clamped to it, so it counts as a repair (the pick-up reports
+		// Mr_Fix_It) with its heal FX. For example, 1 + 2 with a max of 2 gives 2.
+		m_ShieldLife = Mathf.Min(m_ShieldLife + i_Qty, m_MaxShield);
 		if (m_ShieldLife == m_MaxShield)
 		{
 			++m_ShieldRepaired;
@@ -482,10 +478,6 @@ public class Player : Orbiter
 		else if (m_ShieldLife == 1)
 		{
 			m_PlayerShieldFX.Play("fxPlayerShield_LOW");
-		}
-		else if (m_ShieldLife > m_MaxShield)
-		{
-			m_ShieldLife = m_MaxShield;
 		}
 	}
 
@@ -793,9 +785,9 @@ public class Player : Orbiter
 			return;
 		}
 
-		// A push during hurt freeze is lengthened by m_HurtTime, because the player's clock is
+		// A push during hurt freeze is lengthened by m_HurtFreezeTime, because the player's clock is
 		// stopped and the push would otherwise run out in frozen time.
-		base.Push(i_Pusher, i_Force, i_Time + ((m_HurtFreeze) ? m_HurtTime : 0f));
+		base.Push(i_Pusher, i_Force, i_Time + ((m_HurtFreeze) ? m_HurtFreezeTime : 0f));
 	}
 
 	public override void Freeze(GameObject i_Freezer)

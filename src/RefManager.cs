@@ -91,24 +91,24 @@ public class RefManager : MonoBehaviour {
 		}
 
 
-		float BestDist2 = Mathf.Infinity;
+		float BestDist = Mathf.Infinity;
 		Attractor Result = null;
 
 		for(int i=0; i<m_Planets.Count; ++i)
 		{
 			Planet Current = m_Planets[i];
-			// Distances are compared squared minus the squared reach, so no square root is needed;
-			// e.g. radius 2 and distance 1 give a reach of 9.
-			float MinDist2 = (Current.Radius + i_DistFromPlanet) * (Current.Radius + i_DistFromPlanet);
-			float Dist2 = (i_OrbiterPos - Current.transform.position).sqrMagnitude;
+			// Distances are compared to each planet's reach, so the nearest surface wins; e.g. radius
+			// 2 and distance 5 give 3.
+			float MinDist = Current.Radius + i_DistFromPlanet;
+			float Dist = (i_OrbiterPos - Current.transform.position).magnitude;
 
-			Dist2 -= MinDist2;
+			Dist -= MinDist;
 
 			// With no planets registered this returns null.
-			if(Dist2 < BestDist2)
+			if(Dist < BestDist)
 			{
 				Result = Current;
-				BestDist2 = Dist2;
+				BestDist = Dist;
 			}
 		}
 

@@ -34,8 +34,8 @@ public class Teleporter : Vehicle
 
         m_TeleportFX = Instantiate(m_TeleportFX) as Animation;
         m_TeleportFX.transform.parent = transform;
-        m_TeleportFX.transform.position = Vector3.zero;
-        m_TeleportFX.transform.rotation = Quaternion.identity;
+        m_TeleportFX.transform.localPosition = Vector3.zero;
+        m_TeleportFX.transform.localRotation = Quaternion.identity;
     }
     
     protected override void Start()

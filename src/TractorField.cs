@@ -62,14 +62,19 @@ public class TractorField : Attractor
 		if (InputLock.Locked(InputLock.LockType.All))
 			return;
 
-		InputLock.AddLock(InputLock.LockType.Player);
+		// A press within the release delay keeps the field on, holding its lock and count once.
+		CancelInvoke("DeactivateTractorField");
+		if (!m_Activated)
+		{
+			InputLock.AddLock(InputLock.LockType.Player);
+			m_FieldsActivated++;
+		}
 		RefManager.Instance.ActivateTractorField(this, true);
 
 		RefManager.Instance.Player.SetFall();
 		
 		m_Animation.Play(m_AnimActivate);
 		m_Activated = true;
-        m_FieldsActivated++;
 
         Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.ob_gfk_tractor_open);
         Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.ob_gfk_tractor_activate);
@@ -114,11 +119,13 @@ public class TractorField : Attractor
 
 	private void DeactivateTractorField()
 	{
-        // Runs even when this field was not active, including from OnDestroy and the unpause
-        // check.
-        m_FieldsActivated--;
-        
-		InputLock.RemoveLock(InputLock.LockType.Player);
+        // Also runs when this field was not active, from OnDestroy and the unpause check; only an
+        // active field gives back its count and lock.
+        if (m_Activated)
+        {
+            m_FieldsActivated--;
+            InputLock.RemoveLock(InputLock.LockType.Player);
+        }
 
         // Guards against the reference manager already being gone during teardown.
         if (RefManager.Instance)

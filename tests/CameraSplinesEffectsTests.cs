@@ -245,11 +245,18 @@ public class CameraSplinesEffectsTests : StandInTest, System.IDisposable
         Assert.False(InputLock.Locked());
     }
 
-    [Fact]
-    public void PressingAMouseEventTogglesItsTargetAlongTheSpline()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void PressingAMouseEventTogglesItsTargetAlongTheSpline(bool i_ClickOnTarget)
     {
         GameMouseEvent l_Event = MakeMouseEvent(GameMouseEvent.EventType.MoveOnSpline);
         Transform l_Target = l_Event.m_Object;
+        if (!i_ClickOnTarget)
+        {
+            // The click object stays where it is while its target moves.
+            l_Event.transform.parent = null;
+        }
 
         Press(l_Event, true);
         Press(l_Event, false);

@@ -193,14 +193,18 @@ public class PlayerTests : StandInTest
         Assert.Empty(Host.Errors);
     }
 
-    [Fact]
-    public void APushMovesThePlayerForItsTimeThenItFalls()
+    // A push that hurts starts in the hurt freeze, and lasts its time plus the freeze's.
+    [Theory]
+    [InlineData(false, 0.5f)]
+    [InlineData(true, 0.7f)]
+    public void APushMovesThePlayerForItsTimeThenItFalls(bool i_Damage, float i_Time)
     {
         Blocker l_Blocker = null;
         LevelScene l_Level = LevelScene.Load(l =>
         {
             l_Blocker = AddBlocker(l, "Untagged");
             l_Blocker.m_Type = Blocker.Type.Push;
+            l_Blocker.m_Damage = i_Damage;
             l_Blocker.m_PushForce = 300f;
             l_Blocker.m_PushTime = 0.5f;
         });
@@ -210,13 +214,13 @@ public class PlayerTests : StandInTest
         Vector2 l_Direction = ((l_Player.transform.position - l_Blocker.transform.position).normalized + l_Blocker.transform.up * 0.2f).normalized;
 
         Host.CollisionEnter(l_Player.gameObject, l_Blocker.gameObject, l_Player.transform.position);
-        Host.Step();
-        int l_Steps = 1;
-        for (Host.Step(); l_Player.rigidbody2D.velocity == l_Direction * 300f * Time.fixedDeltaTime; Host.Step())
+        WorldTests.StepUntil(() => l_Player.rigidbody2D.velocity == l_Direction * 300f * Time.fixedDeltaTime);
+        int l_Steps = 0;
+        for (; l_Player.rigidbody2D.velocity == l_Direction * 300f * Time.fixedDeltaTime; Host.Step())
         {
             ++l_Steps;
         }
-        Assert.Equal(0.5f, l_Steps * Time.fixedDeltaTime, 0.02f);
+        Assert.Equal(i_Time, l_Steps * Time.fixedDeltaTime, 0.02f);
         Host.StepSeconds(0.5f);
         Assert.True(Vector2.Dot(l_Player.rigidbody2D.velocity, l_Player.PlanetOrbiting.transform.position - l_Player.transform.position) > 0f);
         Assert.False(l_Player.OnPlanet());
@@ -242,9 +246,18 @@ public class PlayerTests : StandInTest
         // The body keeps the orbit velocity it had, so each physics step carries it one step ahead.
         Assert.True((l_Planet.rotation * l_Offset - (l_Player.transform.position - l_Planet.position)).magnitude < 0.15f);
 
+        // Touched again within the unfreeze delay, it stays frozen.
         Host.CollisionExit(l_Player.gameObject, l_Blocker.gameObject, l_Player.transform.position);
+        Host.Step();
+        Host.CollisionEnter(l_Player.gameObject, l_Blocker.gameObject, l_Player.transform.position);
         Host.StepSeconds(0.15f);
         Vector3 l_Position = l_Player.transform.position;
+        Host.Step();
+        Assert.True((l_Player.transform.position - l_Position).magnitude < 0.01f);
+
+        Host.CollisionExit(l_Player.gameObject, l_Blocker.gameObject, l_Player.transform.position);
+        Host.StepSeconds(0.15f);
+        l_Position = l_Player.transform.position;
         Host.Step();
         Assert.True((l_Player.transform.position - l_Position).magnitude > 0.1f);
         Assert.True(l_Player.OnPlanet());
@@ -300,8 +313,11 @@ public class PlayerTests : StandInTest
         l_Player.Hurt(l_Player.gameObject);
         Assert.Equal(2, l_Player.m_ShieldLife);
         Assert.True(l_Player.m_InvulnerabilityFX.gameObject.activeSelf);
+        Host.Step();
+        Assert.True(Singleton<FabricManager>.Instance.IsAudioPlaying(FabricManagerID.SoundEvent.pu_gfk_invulnerable));
         Host.StepSeconds(3.05f);
         Assert.False(l_Player.m_InvulnerabilityFX.gameObject.activeSelf);
+        Assert.False(Singleton<FabricManager>.Instance.IsAudioPlaying(FabricManagerID.SoundEvent.pu_gfk_invulnerable));
         l_Player.Hurt(l_Player.gameObject);
         Assert.Equal(1, l_Player.m_ShieldLife);
     }
@@ -404,6 +420,7 @@ public class PlayerTests : StandInTest
         Host.Step();
         Teleporter l_Teleporter = l_Player.GetComponentInChildren<Teleporter>();
         Assert.True(InputLock.Locked(InputLock.LockType.Player));
+        Assert.Equal(l_Player.transform.position, l_Teleporter.m_TeleportFX.transform.position);
         Host.StepSeconds(1f);
         Assert.Equal(2f, l_Teleporter.m_TeleportRange.localScale.x, 0.1f);
 

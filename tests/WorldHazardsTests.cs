@@ -197,7 +197,7 @@ public class WorldHazardsTests : StandInTest
         Vector3 l_Start = l_Goo.transform.position;
         Host.Step();
         Assert.True(Vector3.Angle(l_Goo.transform.position - l_Start, l_Barrel.up) < 1f);
-        Assert.InRange(WorldTests.StepUntil(() => l_Goo == null), 0.5f, 2.5f);
+        Assert.InRange(WorldTests.StepUntil(() => l_Goo == null), 4.0f, 6.0f);
 
         Host.CollisionEnter(l_Player.gameObject, l_Cannon.gameObject, l_Player.transform.position);
         Host.Step();

@@ -311,6 +311,32 @@ public class WorldTests : StandInTest
     }
 
     [Fact]
+    public void AsteroidGoesRoundAClosedSplineBackward()
+    {
+        Asteroid l_Asteroid = null;
+        LevelScene l_Level = LevelScene.Load(l =>
+        {
+            l.AddPlanet<Planet>(Vector2.zero, 2f);
+            l_Asteroid = l.AddPlanet<Asteroid>(new Vector2(0f, 10f), 1f);
+            l_Asteroid.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            GameObject l_Spline = l.Add("Spline");
+            foreach (Vector3 l_Node in new Vector3[] { new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 0f), new Vector3(10f, 20f, 0f), new Vector3(0f, 20f, 0f) })
+            {
+                LevelScene.Child(l_Spline, "Node").transform.position = l_Node;
+            }
+            l_Asteroid.m_Spline = l_Spline.AddComponent<Spline>();
+            l_Asteroid.m_Spline.autoClose = true;
+            l_Asteroid.m_Speed = -2f;
+            l.AddPlanet<Planet>(new Vector2(40f, 0f), 2f);
+        });
+        l_Level.Play();
+        Vector3 l_Start = l_Asteroid.transform.position;
+
+        Host.StepSeconds(1f);
+        Assert.InRange((l_Asteroid.transform.position - l_Start).magnitude, 1.5f, 2.1f);
+    }
+
+    [Fact]
     public void VolcanoEruptsAfterItsWaitAndWaitsAgain()
     {
         Animator l_Animator = null;
@@ -407,6 +433,7 @@ public class WorldTests : StandInTest
         }
         Assert.True(l_Fields[0].m_Animation.IsPlaying("On"));
         Assert.True(l_Fields[2].m_Animation.IsPlaying("Off"));
+        Assert.True(Singleton<FabricManager>.Instance.IsAudioPlaying(FabricManagerID.SoundEvent.ob_gfk_tractor_activate));
         Assert.False(Earned(BadgeID.ID.Field_Frenzy));
         Tap(l_Fields[3]);
         Assert.True(Earned(BadgeID.ID.Field_Frenzy));
@@ -421,8 +448,13 @@ public class WorldTests : StandInTest
         l_Level.Play();
 
         Tap(l_Field);
+        // Pressed again within the delay, it lets go only after the delay from the last release.
+        Host.StepSeconds(1f);
+        Tap(l_Field);
         Host.StepSeconds(1.9f);
         Assert.True(InputLock.Locked(InputLock.LockType.Player));
+        Assert.True(l_Field.m_Animation.IsPlaying("On"));
+        Assert.True(Singleton<FabricManager>.Instance.IsAudioPlaying(FabricManagerID.SoundEvent.ob_gfk_tractor_activate));
         Host.StepSeconds(0.15f);
         Assert.False(InputLock.Locked(InputLock.LockType.Player));
         Assert.True(l_Field.m_Animation.IsPlaying("Off"));
