@@ -70,6 +70,9 @@ public class ADMSManager : Singleton<ADMSManager>
     /// <returns>φ╪╗±ñ╬╦Σ╦³ú╤╗╦▐╟╧²ñ╟ñ╧ñíússÅúétrueñññΣñ╟ñ╧ñí ú╤╗╦▐╟╧²qνú⌐falseñ┌▐╟ñ╧ñí╧Á</returns>
     private bool _ADMS_TrackAppState(string ao_ViewName)
     {
+        // Only an Android build's init makes the handle.
+        if (System.Object.ReferenceEquals(m_ADMSObject, null))
+            return false;
         return m_ADMSObject.Call<bool>("TrackAppState", ao_ViewName);
     }
     //--
@@ -81,6 +84,8 @@ public class ADMSManager : Singleton<ADMSManager>
     /// <returns>⌐û╨â╘│â╨â╫éσúóéñé┐ñ«≤KñìñèúÔfalseñ╓ôűñ╗áWûKñμñ╚ñúéσúÓtrueñññÒñ╝ñÄ</returns>
     private bool _ADMS_TrackEvent(int ai_EventID, string ao_Options)
     {
+        if (System.Object.ReferenceEquals(m_ADMSObject, null))
+            return false;
         return m_ADMSObject.Call<bool>("TrackEvent", ai_EventID, ao_Options);
     }
     //--
@@ -92,6 +97,8 @@ public class ADMSManager : Singleton<ADMSManager>
     /// <returns>â├âîôδáÙûKñìñèñ░trueúÔ∞≡ûKñμñ╚ñúéσúÞfalseuttûKñÊññññ═¼ô˜∞╩ñ╞ñíñ╝ñ╕öMó╩ñ╟ñÕñσ⌐╜á≥ñ╦ñáñúéσûKñμñ╚ñúéσtrue</returns>
     private bool _ADMS_TrackTimedTouch(int ai_SecondCount, string  ao_Options)
     {
+        if (System.Object.ReferenceEquals(m_ADMSObject, null))
+            return false;
         return m_ADMSObject.Call<bool>("TrackTimedTouch", ai_SecondCount, ao_Options);
     }
     #endregion

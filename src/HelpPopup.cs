@@ -44,9 +44,8 @@ public class HelpPopup : AnimWindow
         base.Start();
 
 
-        // The dot count is fixed at 15 and does not follow the number of tutorial panels, so
-        // SetupBtns disables Next at index 14 whatever the panel count is.
-        int numDots = 15;
+        // One dot per tutorial panel, so SetupBtns disables Next on the last page.
+        int numDots = TutorialManager.Instance.m_Panels.Count;
         // Half the dot count, used as the centre slot; with 15 dots Offset is 7.5, so (int)Offset
         // gives 7, the middle of indices 0 to 14.
         float Offset = numDots/2f;
@@ -76,7 +75,7 @@ public class HelpPopup : AnimWindow
             for(int i = 0; i < Offset ; ++i)
             {
                 m_Dots[(int)((Offset)+i)] = CreateDot(posDot + dotOffset * i);
-                m_Dots[(int)((Offset)-i-1)] = CreateDot(posDot + dotOffset * i*-1);
+                m_Dots[(int)((Offset)-i-1)] = CreateDot(-posDot + dotOffset * i*-1);
             }
         }
         else

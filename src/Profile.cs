@@ -43,6 +43,9 @@ public class Profile : ScriptableObject
         DravatroSerialization.DravatroSerializer<bool[]>.Read(ao_InputStream, ref m_ExternalPlanets);
         DravatroSerialization.DravatroSerializer<int>.Read(ao_InputStream, ref m_LastWorldPlayed);
         DravatroSerialization.DravatroSerializer<List<string>, string>.Read(ao_InputStream, ref m_TutorialsCompleted);
+        // Saves made before the last level was kept end here.
+        if (ao_InputStream.BaseStream.Position < ao_InputStream.BaseStream.Length)
+            DravatroSerialization.DravatroSerializer<int>.Read(ao_InputStream, ref m_LastLevelPlayed);
 
         // An empty saved name or icon falls back to defaults; the icon default needs
         // ProfileManager to have at least one icon.
@@ -68,6 +71,7 @@ public class Profile : ScriptableObject
         DravatroSerialization.DravatroSerializer<bool[]>.Write(ao_OutputStream, m_ExternalPlanets);
         DravatroSerialization.DravatroSerializer<int>.Write(ao_OutputStream, m_LastWorldPlayed);
         DravatroSerialization.DravatroSerializer<List<string>, string>.Write(ao_OutputStream, m_TutorialsCompleted);
+        DravatroSerialization.DravatroSerializer<int>.Write(ao_OutputStream, m_LastLevelPlayed);
     }
 
     public void ResetData()

@@ -52,7 +52,7 @@ public class ProfileManager : Singleton<ProfileManager>
         get
         {
             bool b = false;
-            if (ListID.Length < m_MaxProfile)
+            if (ListID == null || ListID.Length < m_MaxProfile)
                 b = true;
             return b;
         }
@@ -132,7 +132,7 @@ public class ProfileManager : Singleton<ProfileManager>
         {
             if (GetProfile(id) == null)
             {
-                Profile _profile = new Profile();
+                Profile _profile = ScriptableObject.CreateInstance<Profile>();
                 _profile.Setup(id);
                 m_ListProfiles.Add(_profile);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android;
 using UnityEngine;
@@ -474,15 +475,19 @@ public class MenusTests : StandInTest
         Assert.Null(Get<BrookeDreamPopup>());
     }
 
-    [Fact]
-    public void HelpPagesAndDotsFollowTheArrows()
+    [Theory]
+    [InlineData(15)]
+    [InlineData(4)]
+    public void HelpPagesAndDotsFollowTheArrows(int i_Panels)
     {
         LoadLauncherScene();
+        List<TutorialManager.TutorialInfo> l_Panels = Singleton<TutorialManager>.Instance.m_Panels;
+        l_Panels.RemoveRange(i_Panels, l_Panels.Count - i_Panels);
         HelpPopup l_Help = Open<HelpPopup>();
         Panel_Help[] l_Pages = l_Help.m_Grid.GetComponentsInChildren<Panel_Help>();
         UISprite[] l_Dots = l_Help.m_DotsPos.GetComponentsInChildren<UISprite>();
-        Assert.Equal(15, l_Pages.Length);
-        Assert.Equal(15, l_Dots.Length);
+        Assert.Equal(i_Panels, l_Pages.Length);
+        Assert.Equal(i_Panels, l_Dots.Select(d => d.transform.localPosition.x).Distinct().Count());
         Assert.Equal("Jump", l_Pages[0].m_Title.text);
         Assert.False(Clickable(l_Help.m_BtnPrevious));
 
@@ -491,23 +496,48 @@ public class MenusTests : StandInTest
         Assert.Equal(1, l_Dots.Count(d => d.spriteName == "scrollDots_ON"));
         Assert.Equal("scrollDots_ON", l_Dots.OrderBy(d => d.transform.localPosition.x).ElementAt(1).spriteName);
         Assert.True(Clickable(l_Help.m_BtnPrevious));
+        for (int i = 2; i < i_Panels; i++)
+        {
+            Click(l_Help, "OnClick_Next");
+            Host.Step();
+        }
+        Assert.False(Clickable(l_Help.m_BtnNext));
 
         Click(l_Help, "OnClick_OK");
         Host.StepSeconds(FADE);
         Assert.Null(Get<HelpPopup>());
     }
 
-    [Fact]
-    public void AdNoozePopupShowsItsTextAndResumeCloses()
+    /// <summary>
+    /// A build for another platform, or the editor, never makes the tracking plug-in's handle.
+    /// </summary>
+    class ADMSManagerWithoutPlugin : ADMSManager
+    {
+        public static void DropHandle() { m_ADMSObject = null; }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AdNoozePopupShowsItsTextAndResumeCloses(bool i_Plugin)
     {
         LoadLauncherScene();
+        if (!i_Plugin)
+        {
+            ADMSManagerWithoutPlugin.DropHandle();
+        }
         AdNoozePopup l_Popup = Open<AdNoozePopup>();
         Assert.Equal("Ask a grown-up before you leave the game.", l_Popup.m_AdLabel.text);
+        // A touch held past the first timed interval.
+        Host.SetTouchCount(1);
+        Host.StepSeconds(6.0f);
+        Host.SetTouchCount(0);
 
         Host.PressBack();
         Host.StepSeconds(FADE);
-        Assert.True(Tracked(":adnooze:okay"));
+        Assert.Equal(i_Plugin, Tracked(":adnooze:okay"));
         Assert.Null(Get<AdNoozePopup>());
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

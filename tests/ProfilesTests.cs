@@ -67,6 +67,7 @@ public class ProfilesTests : StandInTest
         Assert.Equal("Nemo", l_Nemo.m_ProfileName);
         Assert.Equal("icoProfile_03", l_Nemo.m_ProfileIcon);
         Assert.Equal(2, l_Nemo.m_LastWorldPlayed);
+        Assert.Equal(4, l_Nemo.m_LastLevelPlayed);
         LevelData l_Run = l_Nemo.GetLevelData(2, 4);
         Assert.True(l_Run.m_Completed && l_Run.m_Star_Sticker);
         Assert.False(l_Run.m_Star_Time || l_Run.m_Star_Gems);
@@ -107,6 +108,10 @@ public class ProfilesTests : StandInTest
         Assert.Equal("Guest 1", Profiles.CurrentProfile.m_ProfileName);
         Assert.Equal("00", Singleton<BadgeManager>.Instance.m_CurrentProfile);
         Assert.Equal(new List<TutorialManager.TutorialType> { TutorialManager.TutorialType.Oinker }, ShownTutorials());
+
+        // A reset save has no profiles, so one may be added.
+        Profiles.ResetData();
+        Assert.True(Profiles.CanAddNew);
     }
 
     [Fact]
