@@ -280,22 +280,33 @@ public class WorldTests : StandInTest
         Assert.Equal(1f - 0.5f * Time.deltaTime, l_Ice.SpeedMod, 2);
     }
 
+    /// <summary>
+    /// A level whose asteroid starts at (0, 10) on a spline through i_Nodes.
+    /// </summary>
+    static LevelScene AsteroidLevel(float i_Speed, bool i_Closed, params Vector3[] i_Nodes)
+    {
+        return LevelScene.Load(l =>
+        {
+            l.AddPlanet<Planet>(Vector2.zero, 2f);
+            Asteroid l_Asteroid = l.AddPlanet<Asteroid>(new Vector2(0f, 10f), 1f);
+            l_Asteroid.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            GameObject l_Spline = l.Add("Spline");
+            foreach (Vector3 l_Node in i_Nodes)
+            {
+                LevelScene.Child(l_Spline, "Node").transform.position = l_Node;
+            }
+            l_Asteroid.m_Spline = l_Spline.AddComponent<Spline>();
+            l_Asteroid.m_Spline.autoClose = i_Closed;
+            l_Asteroid.m_Speed = i_Speed;
+            l.AddPlanet<Planet>(new Vector2(40f, 0f), 2f);
+        });
+    }
+
     [Fact]
     public void AsteroidCarriesThePlayerAlongItsSplineAndStopsWithTime()
     {
-        Asteroid l_Asteroid = null;
-        LevelScene l_Level = LevelScene.Load(l =>
-        {
-            l.AddPlanet<Planet>(Vector2.zero, 2f);
-            l_Asteroid = l.AddPlanet<Asteroid>(new Vector2(0f, 10f), 1f);
-            l_Asteroid.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
-            GameObject l_Spline = l.Add("Spline");
-            LevelScene.Child(l_Spline, "Node").transform.position = new Vector3(0f, 10f, 0f);
-            LevelScene.Child(l_Spline, "Node").transform.position = new Vector3(20f, 10f, 0f);
-            l_Asteroid.m_Spline = l_Spline.AddComponent<Spline>();
-            l_Asteroid.m_Speed = 2f;
-            l.AddPlanet<Planet>(new Vector2(40f, 0f), 2f);
-        });
+        LevelScene l_Level = AsteroidLevel(2f, false, new Vector3(0f, 10f, 0f), new Vector3(20f, 10f, 0f));
+        Asteroid l_Asteroid = (Asteroid)l_Level.Planets[1];
         l_Level.Play();
         l_Level.Land(l_Asteroid.gameObject);
         Vector3 l_Start = l_Asteroid.transform.position;
@@ -313,22 +324,8 @@ public class WorldTests : StandInTest
     [Fact]
     public void AsteroidGoesRoundAClosedSplineBackward()
     {
-        Asteroid l_Asteroid = null;
-        LevelScene l_Level = LevelScene.Load(l =>
-        {
-            l.AddPlanet<Planet>(Vector2.zero, 2f);
-            l_Asteroid = l.AddPlanet<Asteroid>(new Vector2(0f, 10f), 1f);
-            l_Asteroid.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
-            GameObject l_Spline = l.Add("Spline");
-            foreach (Vector3 l_Node in new Vector3[] { new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 0f), new Vector3(10f, 20f, 0f), new Vector3(0f, 20f, 0f) })
-            {
-                LevelScene.Child(l_Spline, "Node").transform.position = l_Node;
-            }
-            l_Asteroid.m_Spline = l_Spline.AddComponent<Spline>();
-            l_Asteroid.m_Spline.autoClose = true;
-            l_Asteroid.m_Speed = -2f;
-            l.AddPlanet<Planet>(new Vector2(40f, 0f), 2f);
-        });
+        LevelScene l_Level = AsteroidLevel(-2f, true, new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 0f), new Vector3(10f, 20f, 0f), new Vector3(0f, 20f, 0f));
+        Asteroid l_Asteroid = (Asteroid)l_Level.Planets[1];
         l_Level.Play();
         Vector3 l_Start = l_Asteroid.transform.position;
 
