@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Info = ColliderEvent.CallbackInfo;
 
-// Issue 8, jobs 1-4: the game camera, splines, GameMouseEvent and the backgrounds.
+// The game camera, splines, GameMouseEvent and the backgrounds.
 public class CameraSplinesEffectsTests : StandInTest, System.IDisposable
 {
     static readonly Vector3 c_End = new Vector3(10f, 0f, 0f);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Info = ColliderEvent.CallbackInfo;
 
-// Issue 8, jobs 5-6: effects, buttons and input helpers.
+// Effects, buttons and input helpers.
 public class EffectsButtonsTests : StandInTest, IDisposable
 {
     public class Recorder : MonoBehaviour

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7, the world in a small level (LevelScene): obstacles, comets and enemies.
+/// The world in a small level (LevelScene): obstacles, comets and enemies.
 /// </summary>
 public class WorldHazardsTests : StandInTest
 {

@@ -3,7 +3,7 @@ using Xunit;
 using Info = ColliderEvent.CallbackInfo;
 
 /// <summary>
-/// Issue 7, the world in a small level (LevelScene): planets, tractor fields and the fish cannon.
+/// The world in a small level (LevelScene): planets, tractor fields and the fish cannon.
 /// </summary>
 public class WorldTests : StandInTest
 {
