@@ -35,8 +35,7 @@ public class LevelButton : MonoBehaviour
 
     private void Setup()
     {
-        var vector3 = new Vector3(this.m_Size, this.m_Size, 1f);
-        this.m_Scale.localScale = vector3;
+        this.m_Scale.localScale = new Vector3(this.m_Size, this.m_Size, 1f);
         this.m_Label.text = (this.m_Level + 1).ToString();
         LevelData levelData = Singleton<ProfileManager>.Instance.CurrentProfile.GetLevelData(this.m_World, this.m_Level);
         // Star slots are fixed: 0 for time, 1 for sticker, 2 for gems.
@@ -67,10 +66,9 @@ public class LevelButton : MonoBehaviour
         // A locked button hides every star and ignores presses; the lock icon keeps its alpha.
         if (this.m_Lock)
         {
-            UISprite[] stars = this.m_Stars;
-            foreach (UISprite sprite in stars)
+            foreach (UISprite l_Star in this.m_Stars)
             {
-                sprite.alpha = 0f;
+                l_Star.alpha = 0f;
             }
             this.m_Button.SetEnabled(false);
         }
@@ -79,18 +77,16 @@ public class LevelButton : MonoBehaviour
             // Earned stars stay hidden until the level is completed.
             if (levelData.m_Completed)
             {
-                UISprite[] array2 = this.m_Stars;
-                foreach (UISprite sprite2 in array2)
+                foreach (UISprite l_Star in this.m_Stars)
                 {
-                    sprite2.alpha = 1f;
+                    l_Star.alpha = 1f;
                 }
             }
             else
             {
-                UISprite[] array3 = this.m_Stars;
-                foreach (UISprite sprite3 in array3)
+                foreach (UISprite l_Star in this.m_Stars)
                 {
-                    sprite3.alpha = 0f;
+                    l_Star.alpha = 0f;
                 }
             }
             this.m_LockIcon.alpha = 0f;
