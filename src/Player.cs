@@ -289,7 +289,7 @@ public class Player : Orbiter
 
 			if (m_NbStarGems > 0)
 			{
-				Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Big_Shot, (float)m_NbStarGems);
+				Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Big_Shot, m_NbStarGems);
 			}
 			
 			// Tractor fields seen during the jump are forgotten once the jump ends.
@@ -363,7 +363,7 @@ public class Player : Orbiter
 
 	void EnterAnimIdle()
 	{
-		m_Mecanim.SetTarget(1432961145);
+		m_Mecanim.SetTarget((int)Player_Controller.Base_Layer.Idle);
 		m_Animator.SetBool("Idle", true);
 
 		if (m_CurrentVehicle && m_CurrentVehicle is Oinker)
@@ -395,7 +395,7 @@ public class Player : Orbiter
 
 	void EnterAnimHurt()
 	{
-		m_Mecanim.SetTarget(1321267574);
+		m_Mecanim.SetTarget((int)Player_Controller.Base_Layer.Hurt);
 
 		var window = Singleton<WindowsManager>.Instance.GetWindow(WindowID.ID.HUDWindow) as HUDWindow;
 		window.m_PlayerHitFX.Play();
@@ -415,7 +415,7 @@ public class Player : Orbiter
 		RefManager.Instance.ActivateBlockColliders(true);
 	}
 
-	public void Hurt(GameObject i_Obj)
+	public void Hurt(GameObject i_Hurter)
 	{
 		// Hits are ignored during the post-hurt window, under Invulnerability, while riding the
 		// Oinker, and on the last planet of the level.
@@ -427,7 +427,7 @@ public class Player : Orbiter
 		--m_ShieldLife;
 		Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.fin_gfk_sheild_deplete);
 
-		if (i_Obj.tag == "ElectricWall")
+		if (i_Hurter.tag == "ElectricWall")
 		{
 			m_ElectricDamageFX.Play();
 		}
@@ -493,7 +493,7 @@ public class Player : Orbiter
 			Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.fin_gfk_jetpack);
 		}
 
-		m_Mecanim.SetTarget(788460410);
+		m_Mecanim.SetTarget((int)Player_Controller.Base_Layer.Jump);
 		m_Animator.SetTrigger("Jump");
 		m_Animator.SetBool("Jumping", true);
 
@@ -516,7 +516,7 @@ public class Player : Orbiter
 	void EnterAnimFail()
 	{
 		SetStatic();
-		m_Mecanim.SetTarget(258661925);
+		m_Mecanim.SetTarget((int)Player_Controller.Base_Layer.Fail);
 
 		var window = Singleton<WindowsManager>.Instance.GetWindow(WindowID.ID.HUDWindow) as HUDWindow;
 
@@ -533,7 +533,7 @@ public class Player : Orbiter
 	void EnterAnimSuccess()
 	{
 		SetStatic();
-		m_Mecanim.SetTarget(1332463018);
+		m_Mecanim.SetTarget((int)Player_Controller.Base_Layer.Success);
 	}
 
 	public void SetSuccess()
@@ -653,9 +653,9 @@ public class Player : Orbiter
 
 	public void FlipSprite(float i_Direction)
 	{
-		Vector3 newDir = m_Renderer.transform.localScale;
-		newDir.x = Mathf.Abs(newDir.x) * i_Direction;
-		m_Renderer.transform.localScale = newDir;
+		Vector3 newScale = m_Renderer.transform.localScale;
+		newScale.x = Mathf.Abs(newScale.x) * i_Direction;
+		m_Renderer.transform.localScale = newScale;
 
 		// Vehicle
 		if (m_CurrentVehicle)
@@ -669,7 +669,7 @@ public class Player : Orbiter
 	{
 		if (i_Collectable is StarGem)
 		{
-			m_Mecanim.SetTarget(-1940188038);
+			m_Mecanim.SetTarget((int)Player_Controller.Base_Layer.Yahoo);
 			++m_NbStarGems;
 		}
 		else if (i_Collectable is Health)
