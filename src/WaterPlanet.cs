@@ -31,7 +31,7 @@ public class WaterPlanet : Planet
 	private float m_InitialRadius;
 	//management values
 	private float m_SqrDistanceRadius;
-	private float m_PrevDistance;
+	private float m_PrevSqrDistance;
 	private State m_State;
 	
 	protected override void Awake()
@@ -57,7 +57,7 @@ public class WaterPlanet : Planet
 		m_SqrDistanceRadius = (RefManager.Instance.Player.collider2D as CircleCollider2D).radius * RefManager.Instance.Player.transform.localScale.x + Radius;
 		m_SqrDistanceRadius *= m_SqrDistanceRadius;
 		
-		m_PrevDistance = (transform.position - RefManager.Instance.Player.transform.position).sqrMagnitude;
+		m_PrevSqrDistance = (transform.position - RefManager.Instance.Player.transform.position).sqrMagnitude;
 	}
 
 	private void Update()
@@ -79,16 +79,16 @@ public class WaterPlanet : Planet
 
 		// Enter and exit fire only on the frame the distance crosses the contact radius, using the
 		// previous frame's distance.
-		if (sqrDist < m_SqrDistanceRadius && m_PrevDistance > m_SqrDistanceRadius)
+		if (sqrDist < m_SqrDistanceRadius && m_PrevSqrDistance > m_SqrDistanceRadius)
 		{
 			RefManager.Instance.Player.OnEnterWaterPlanet();
 		}
-		if (sqrDist > m_SqrDistanceRadius && m_PrevDistance < m_SqrDistanceRadius)
+		if (sqrDist > m_SqrDistanceRadius && m_PrevSqrDistance < m_SqrDistanceRadius)
 		{
 			RefManager.Instance.Player.OnExitWaterPlanet();
 		}
 		
-		m_PrevDistance = sqrDist;
+		m_PrevSqrDistance = sqrDist;
 		
 		switch(m_State)
 		{
