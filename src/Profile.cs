@@ -94,8 +94,8 @@ public class Profile : ScriptableObject
 
         // Array sizes fix how many hollow and external planets can be recorded, and an enum value
         // past them would throw when indexed.
-        m_HollowPlanets = new bool[11];
-        m_ExternalPlanets = new bool[28];
+        m_HollowPlanets = new bool[(int)HollowPlanet.AllHollowPlanets.COUNT];
+        m_ExternalPlanets = new bool[(int)ExternalPlanet.AllExternalPlanets.COUNT];
     }
     #endregion
 
