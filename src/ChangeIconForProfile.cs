@@ -5,7 +5,6 @@ public class ChangeIconForProfile : MonoBehaviour
     private void Start()
     {
         // Expects a UISprite on the same GameObject and sets its icon once, at Start.
-        UISprite component = GetComponent<UISprite>();
-        component.spriteName = Singleton<ProfileManager>.Instance.IconButtonProfile;
+        GetComponent<UISprite>().spriteName = Singleton<ProfileManager>.Instance.IconButtonProfile;
     }
 }
