@@ -166,17 +166,17 @@ public class ProfileWindow : AnimWindow
 
     public void InitListBadges()
     {
-        GameObject obj = null;
+        GameObject panel = null;
         for (int i = 0; i < BadgeManager.Instance.m_Badges.Count; ++i)
         {
             // One panel per badge; UpdateListBadges indexes this list, so the badge count must not
             // grow after this runs.
-            obj = Instantiate(m_PanelBadge) as GameObject;
-            obj.transform.parent = m_Grid.transform;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.one;
+            panel = Instantiate(m_PanelBadge) as GameObject;
+            panel.transform.parent = m_Grid.transform;
+            panel.transform.localScale = Vector3.one;
+            panel.transform.localPosition = Vector3.one;
 
-            m_PanelsBadges.Add(obj.GetComponent<Panel_Badges>());
+            m_PanelsBadges.Add(panel.GetComponent<Panel_Badges>());
         }
 
         // The table is repositioned before the scroll view resets so its bounds include the new
