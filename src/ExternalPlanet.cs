@@ -50,8 +50,8 @@ public class ExternalPlanet : MonoBehaviour
         {
             m_Planet.ApproachExternalPlanet();
 
-            bool discoveredPlanet = Singleton<ProfileManager>.Instance.CurrentProfile.ExternalPlanetDiscovered(m_ExternalID);
-            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Off_the_Map, discoveredPlanet);
+            bool l_AllDiscovered = Singleton<ProfileManager>.Instance.CurrentProfile.ExternalPlanetDiscovered(m_ExternalID);
+            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Off_the_Map, l_AllDiscovered);
         }
     }
 
