@@ -82,12 +82,12 @@ public class LevelMap_SolarSystem : MonoBehaviour
             // level number.
             var levelBtn = Instantiate(this.m_LevelBtn) as GameObject;
 
-            Transform transform = levelBtn.transform;
+            Transform btnTransform = levelBtn.transform;
             // The button is placed at its container's origin with unit scale, so the container
             // decides position and size.
-            transform.parent = this.m_LevelConstructorInfos[i].m_Container;
-            transform.localPosition = Vector3.zero;
-            transform.localScale = Vector3.one;
+            btnTransform.parent = this.m_LevelConstructorInfos[i].m_Container;
+            btnTransform.localPosition = Vector3.zero;
+            btnTransform.localScale = Vector3.one;
 
             var button = levelBtn.GetComponent<LevelButton>();
 
@@ -164,8 +164,8 @@ public class LevelMap_SolarSystem : MonoBehaviour
         Singleton<ADMSManager>.Instance.TrackEvent(40, "pev1=" + Singleton<ADMSManager>.Instance.GetAppName() + ":levelselection:finnsintro");
 
         // Intro
-        var windowID = Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.StartVideoPopup, 0, null, "Popups", 0);
-        (Singleton<WindowsManager>.Instance.GetWindow(windowID, 0) as StartVideoPopup).InitDream1(null);
+        var windowHandle = Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.StartVideoPopup, 0, null, "Popups", 0);
+        (Singleton<WindowsManager>.Instance.GetWindow(windowHandle, 0) as StartVideoPopup).InitDream1(null);
     }
 
     public void OnClick_Dream()
@@ -174,8 +174,8 @@ public class LevelMap_SolarSystem : MonoBehaviour
         Singleton<ADMSManager>.Instance.TrackEvent(40, "pev1=" + Singleton<ADMSManager>.Instance.GetAppName() + ":levelselection:finnsdream");
 
         // Dream recall
-        var windowID = Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.StartVideoPopup, 0, null, "Popups", 0);
-        (Singleton<WindowsManager>.Instance.GetWindow(windowID, 0) as StartVideoPopup).InitDream2(null);
+        var windowHandle = Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.StartVideoPopup, 0, null, "Popups", 0);
+        (Singleton<WindowsManager>.Instance.GetWindow(windowHandle, 0) as StartVideoPopup).InitDream2(null);
     }
 
     public void Init(LevelSelectorWindow _lsw)
