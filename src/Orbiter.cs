@@ -278,10 +278,10 @@ public abstract class Orbiter : BasePhysicsBody
         // I assume we desire to find the nearest non active attractor, so we need to remove
         // the influence in close range
         // plus do the distance positive
-        float l_AttractorRadiusSum = (m_NearestAttractor.Radius + GetDistFromPlanet()) * (m_NearestAttractor.Radius + GetDistFromPlanet());
+        float l_AttractorRadiusSqr = (m_NearestAttractor.Radius + GetDistFromPlanet()) * (m_NearestAttractor.Radius + GetDistFromPlanet());
         // Squared centre distance minus squared surface radius, so it is zero at the surface and
         // grows quadratically.
-        float l_Dist = (m_NearestAttractor.transform.position - m_Transform.position).sqrMagnitude - l_AttractorRadiusSum; 
+        float l_Dist = (m_NearestAttractor.transform.position - m_Transform.position).sqrMagnitude - l_AttractorRadiusSqr; 
         l_Dist = UnityEngine.Mathf.Abs(l_Dist);
 
         float l_Gravity = m_NearestAttractor.Gravity;
@@ -409,7 +409,7 @@ public abstract class Orbiter : BasePhysicsBody
 
         // Velocity that lands on the next orbit point this frame, plus the planet's velocity for
         // moving planets.
-        m_Rigidbody.velocity = m_PlanetVelocity + (UnityEngine.Vector3)((m_CurrentPlanet.Pivot + m_TempRotation * ((m_Transform.position - m_CurrentPlanet.Pivot).normalized * (l_Radius + GetDistFromPlanet())) - m_Transform.position) / UnityEngine.Time.deltaTime);
+        m_Rigidbody.velocity = m_PlanetVelocity + ((m_CurrentPlanet.Pivot + m_TempRotation * ((m_Transform.position - m_CurrentPlanet.Pivot).normalized * (l_Radius + GetDistFromPlanet())) - m_Transform.position) / UnityEngine.Time.deltaTime);
     }
 
     #region COLLISION
