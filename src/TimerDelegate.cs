@@ -41,8 +41,8 @@ public class TimerDelegate : Singleton<TimerDelegate>
 
     private class SoundDelegate : Delegate
     {
-        public SoundDelegate(float i_TimeCreated, FabricManagerID.SoundEvent i_SoundID)
-            : base(i_TimeCreated, null)
+        public SoundDelegate(float i_TimeToCall, FabricManagerID.SoundEvent i_SoundID)
+            : base(i_TimeToCall, null)
         {
             m_SoundID = i_SoundID;
             OnTimerFinished += PlaySFX;
@@ -57,8 +57,8 @@ public class TimerDelegate : Singleton<TimerDelegate>
 
     private class MusicDelegate : Delegate
     {
-        public MusicDelegate(float i_TimeCreated, FabricManagerID.SoundEvent i_MusicID)
-            : base(i_TimeCreated, null)
+        public MusicDelegate(float i_TimeToCall, FabricManagerID.SoundEvent i_MusicID)
+            : base(i_TimeToCall, null)
         {
             m_MusicID = i_MusicID;
             OnTimerFinished += PlayMusic;
