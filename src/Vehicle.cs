@@ -81,13 +81,13 @@ public class Vehicle : MonoBehaviour
     /// <summary>
     /// Forwards contacts to the player, since the player rides on the vehicle's collider.
     /// </summary>
-    protected void OnCollisionEnter2D(Collision2D i_Collider)
+    protected void OnCollisionEnter2D(Collision2D i_Collision)
     {
-        RefManager.Instance.Player.OnCollisionEnter2D(i_Collider);
+        RefManager.Instance.Player.OnCollisionEnter2D(i_Collision);
     }
 
-    protected void OnCollisionExit2D(Collision2D i_Collider)
+    protected void OnCollisionExit2D(Collision2D i_Collision)
     {
-        RefManager.Instance.Player.OnCollisionExit2D(i_Collider);
+        RefManager.Instance.Player.OnCollisionExit2D(i_Collision);
     }
 }
