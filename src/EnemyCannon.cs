@@ -13,11 +13,11 @@ public class EnemyCannon : MonoBehaviour
     public Transform m_SpawnOffset;
     public GameObject m_Projectile;
     public Animation m_BreakFX;
-    private float m_NextShootTime;
+    private float m_ShootTimer;
 
     private void Start()
     {
-        m_NextShootTime = 0;
+        m_ShootTimer = 0;
     }
     
     private void Update()
@@ -30,9 +30,9 @@ public class EnemyCannon : MonoBehaviour
         {
             // The timer runs even out of range; the interval restarts after each check whether or
             // not a shot was fired.
-            m_NextShootTime += Singleton<PhysicsManager>.Instance.DeltaTime;
+            m_ShootTimer += Singleton<PhysicsManager>.Instance.DeltaTime;
 
-            if (m_NextShootTime > m_ShootInterval)
+            if (m_ShootTimer > m_ShootInterval)
             {
                 // Squared range, e.g. 12 becomes 144.
                 if (dirPlayer.sqrMagnitude < (m_ShootDist * m_ShootDist))
@@ -40,14 +40,14 @@ public class EnemyCannon : MonoBehaviour
                     Shoot();
                 }
 
-                m_NextShootTime = 0;
+                m_ShootTimer = 0;
             }
         }
         float diffMag = m_RotationSpeed * Singleton<PhysicsManager>.Instance.DeltaTime;
-        float diffAux = Vector3.Angle(m_Cannon.up, dirPlayer);
+        float angleToPlayer = Vector3.Angle(m_Cannon.up, dirPlayer);
         // Turns at most m_RotationSpeed degrees per second and never overshoots the player's
         // direction.
-        float diff = Mathf.Min(diffMag, diffAux);
+        float diff = Mathf.Min(diffMag, angleToPlayer);
         // Sign from the left side picks which way to turn.
         diff *= Mathf.Sign(Vector3.Dot(dirPlayer, m_Cannon.right * -1));
 
