@@ -238,18 +238,18 @@ public class ResultPopup : AnimWindow
 
             // Shows gems counted so far; for example 0.5 of 12 gives 6, shown as "06/" followed by
             // the level total.
-            int _temp = (int) (m_Percent_Gem * m_ValueGem);
+            int _gems = (int) (m_Percent_Gem * m_ValueGem);
 
             string _val = "";
 
             // Pads to two digits to match the "00/" shown at start.
-            if(_temp < 10)
+            if(_gems < 10)
             {
-               _val = "0" + _temp;
+               _val = "0" + _gems;
             }
             else
             {
-                _val = _temp.ToString();
+                _val = _gems.ToString();
             }
 
             _val += "/";
