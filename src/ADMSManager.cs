@@ -182,8 +182,7 @@ public class ADMSManager : Singleton<ADMSManager>
 
                     if ((int)m_CurrentTrackTime >= m_IntervalList[m_CurrentInterval])
                     {
-                        int TrackIntervals = (int)m_CurrentTrackTime;
-                        TrackTimedTouch(TrackIntervals, m_TrackingOption);
+                        TrackTimedTouch((int)m_CurrentTrackTime, m_TrackingOption);
 
                         m_CurrentInterval++;
                     }
