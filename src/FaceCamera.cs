@@ -11,9 +11,9 @@ public class FaceCamera : MonoBehaviour
         // never this one.
         if(m_GameObjects.Length > 0)
         {
-            foreach(var obj in m_GameObjects)
+            foreach(var l_GameObject in m_GameObjects)
             {
-                obj.transform.rotation = m_Camera.transform.rotation;
+                l_GameObject.transform.rotation = m_Camera.transform.rotation;
             }
         }
         else

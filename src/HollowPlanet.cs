@@ -272,8 +272,8 @@ public class HollowPlanet : MonoBehaviour
             m_EnterFX.Play();
             m_ArrowOutFX.Play("fxHollowPlanet_Poke_OUT");
 
-            bool discoveredPlanet = Singleton<ProfileManager>.Instance.CurrentProfile.HollowPlanetDiscovered(m_HollowID);
-            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.InnerSpace, discoveredPlanet);
+            bool allDiscovered = Singleton<ProfileManager>.Instance.CurrentProfile.HollowPlanetDiscovered(m_HollowID);
+            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.InnerSpace, allDiscovered);
         }
         else
         {
