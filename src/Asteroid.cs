@@ -92,7 +92,7 @@ public class Asteroid : Planet
         Vector3 pos = m_Spline.GetPositionOnSpline(m_Pos);
         // Moves by velocity rather than by setting the position, so physics contacts such as an
         // orbiting player move along with it.
-        m_Rigidbody.velocity = (Vector2)((pos - transform.position) / Time.fixedDeltaTime);
+        m_Rigidbody.velocity = (pos - transform.position) / Time.fixedDeltaTime;
     }
 
     private void OnTimeScaled(float i_TimeScale)

@@ -24,7 +24,7 @@ public class Moon : Orbiter
         if (i_Collision.gameObject.tag == "Player")
         {
             // Hit effect at the first contact point, returned to the pool after 1.5 seconds.
-            UnityEngine.GameObject l_Object = PoolManager.Instance.GetObjectForType("fxMoon_Hit", (UnityEngine.Vector3)i_Collision.contacts[0].point, UnityEngine.Quaternion.identity, false);
+            UnityEngine.GameObject l_Object = PoolManager.Instance.GetObjectForType("fxMoon_Hit", i_Collision.contacts[0].point, UnityEngine.Quaternion.identity, false);
             l_Object.animation.Play();
             StartCoroutine(PoolManager.Instance.PoolObject(l_Object, 1.5f));
         }
