@@ -6,9 +6,7 @@ public class BackgroundForWorld : MonoBehaviour
 
 	public void Start()
 	{
-        SpriteRenderer[] sprites = this.GetComponentsInChildren<SpriteRenderer>();
-
-	    foreach (SpriteRenderer sprite in sprites)
+	    foreach (SpriteRenderer sprite in this.GetComponentsInChildren<SpriteRenderer>())
 	    {
 	        // Indexes by the current world, so there must be a sprite for every world index.
 	        sprite.sprite = this.m_Sprites[Singleton<LevelProgression>.Instance.CurrentWorld];
